@@ -1033,8 +1033,11 @@ public class cAudioManager : MonoBehaviour
 	/// With allowDuplicates false, nothing plays while the same sound is still playing on any
 	/// channel.
 	/// </summary>
-	public void TryPlaySound( eSound sound, float? delay = null, bool allowDuplicates = true, bool bypassReverb = true, float fPitch = 1f) 
+	public void TryPlaySound( eSound sound, float? delay = null, bool allowDuplicates = true, bool bypassReverb = true, float fPitch = 1f, bool bIgnoreActiveCheck = false, bool bIgnoreMute = false, float pVolMod = 1f ) 
 	{
+		if( !bIgnoreActiveCheck && !gameObject.activeInHierarchy )
+			return;
+
 		m_SoundsLoaded.TryGetValue( sound, out m_TemporarySoundData );
 
 		if( !allowDuplicates )
@@ -1054,8 +1057,8 @@ public class cAudioManager : MonoBehaviour
 			if( delay == null && m_SoundIsDelayed.ContainsKey( sound ) )
 				delay = m_SoundIsDelayed[ sound ];
 			
-			PlaySound( m_TemporarySoundData.m_AudioClip, sound, m_TemporarySoundData.m_bLoop, delay, m_TemporarySoundData.volume,
-					   bypassReverb, fPitch );
+			PlaySound( m_TemporarySoundData.m_AudioClip, sound, m_TemporarySoundData.m_bLoop, delay, m_TemporarySoundData.volume * pVolMod,
+					   bypassReverb, fPitch, bIgnoreMute );
 		} 
 		else
 		{
@@ -1242,7 +1245,7 @@ public class cAudioManager : MonoBehaviour
 	/// <summary>
 	/// Channels are used in turn, and the oldest sound is stopped to make room.
 	/// </summary>
-	private void PlaySound( AudioClip soundToPlay, eSound sound, bool bLoop, float? delay, float fVolume, bool bBypassReverb, float fPitch ) 
+	private void PlaySound( AudioClip soundToPlay, eSound sound, bool bLoop, float? delay, float fVolume, bool bBypassReverb, float fPitch, bool bIgnoreMute = false ) 
 	{
 		AudioSource audioSource = m_Channels[ m_NextFreeChannel ];
 
@@ -1275,7 +1278,7 @@ public class cAudioManager : MonoBehaviour
 
 		// With effects disabled the channel is still claimed and given the clip, but nothing
 		// plays.
-		if( m_bSoundEnabled )
+		if( m_bSoundEnabled || bIgnoreMute )
 		{
 			audioSource.volume = fVolume;
 			audioSource.bypassReverbZones = bBypassReverb;

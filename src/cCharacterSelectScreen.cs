@@ -1,10 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Facebook.Unity;
 using ElneRex.SaveData;
 using Soomla.Store;
-using ElneRex.Approval;
 using ElneRex.Store;
 
 /// <summary>

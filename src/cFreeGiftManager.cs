@@ -2,7 +2,6 @@ using UnityEngine;
 using ElneRex.RemoteData;
 using System;
 using System.Text;
-using Facebook.Unity;
 
 public class cFreeGiftManager : MonoBehaviour
 {

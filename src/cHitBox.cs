@@ -100,7 +100,7 @@ public class cHitBox : MonoBehaviour {
         m_HitBoxStandard.localScale = new Vector3(m_fHitBoxStandardRadius * 2f, m_fHitBoxStandardRadius * 2f, 1f);
     }
 
-    public void SetRenderer(bool enable)
+    public void SetRenderer(bool enable = true)
     {
         if (m_bHideReticule)
         {

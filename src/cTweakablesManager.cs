@@ -5,9 +5,6 @@ using ElneRex;
 using ElneRex.RemoteData;
 using System.Xml;
 
-using ElneRex.Serialization;
-using UnityEngine.Serialization;
-
 #if UNITY_EDITOR
 using UnityEditor;
 #endif

@@ -130,7 +130,7 @@ public class cVideoAdsManager : MonoBehaviour
             else
             {
                 cAnalyticsManager.GetInstance().LogVideoNotComplete(m_AdsData[m_CurrentAdType].m_Location);
-                if (m_ControllingPage != cPage.ePage.INVALID)
+                if (m_ControllingPage != cPage.ePage.NOT_SET)
                 {
                     cMasterManager.GetInstance().m_UIManager.ShowPage(m_ControllingPage);
 
@@ -170,7 +170,7 @@ public class cVideoAdsManager : MonoBehaviour
             {
                 cMasterManager.GetInstance().m_UIManager.ShowPage(cPage.ePage.VIDEO_LOADING_SCREEN);
                 
-                if (m_ControllingPage != cPage.ePage.INVALID)
+                if (m_ControllingPage != cPage.ePage.NOT_SET)
                 {
                     cMasterManager.GetInstance().m_UIManager.HidePage(m_ControllingPage);
 
