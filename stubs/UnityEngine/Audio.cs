@@ -23,7 +23,7 @@ namespace UnityEngine
         public float time;
         public bool isPlaying { get { return m_Playing && !m_Paused; } }
 
-        public void Play() { m_Playing = clip != null; m_Paused = false; time = 0; m_Delay = 0; }
+        public void Play() { m_Playing = clip != null && isActiveAndEnabled; m_Paused = false; time = 0; m_Delay = 0; }
         public void PlayDelayed(float delay) { Play(); m_Delay = delay; }
         public void Stop() { m_Playing = m_Paused = false; time = 0; }
         public void Pause() { m_Paused = m_Playing; }

@@ -41,9 +41,9 @@ namespace UnityEngine
             try { build(); }
             finally { s_Deferring = was; }
             if (was) return;
-            List<Behaviour> list = AllComponents().OfType<Behaviour>().Where(b => !b.m_Awoken || (b.enabled && !b.m_EnableCalled)).ToList();
-            foreach (Behaviour b in list) Cloner.Normalize(b, 0);
-            foreach (Behaviour b in list.OrderBy(b => b.m_Id)) ActivateComponent(b);
+            List<Component> list = AllComponents().Where(c => !c.m_Awoken || (c.EngineEnabled && !c.m_EnableCalled)).ToList();
+            foreach (Component c in list) Cloner.Normalize(c, 0);
+            foreach (Component c in list.OrderBy(c => c.m_Id)) ActivateComponent(c);
         }
 
         internal static IEnumerable<Component> AllComponents()
@@ -64,13 +64,12 @@ namespace UnityEngine
 
         internal static void ActivateComponent(Component c)
         {
-            Behaviour b = c as Behaviour;
-            if (b == null || !b || c.gameObject.m_Asset || s_Deferring || !c.gameObject.activeInHierarchy) return;
-            if (!b.m_Awoken) { b.m_Awoken = true; b.OnEngineAwake(); }
-            if (b && b.enabled && !b.m_EnableCalled && c.gameObject.activeInHierarchy)
+            if (!c || c.gameObject.m_Asset || s_Deferring || !c.gameObject.activeInHierarchy) return;
+            if (!c.m_Awoken) { c.m_Awoken = true; c.OnEngineAwake(); }
+            if (c && c.EngineEnabled && !c.m_EnableCalled && c.gameObject.activeInHierarchy)
             {
-                b.m_EnableCalled = true;
-                b.OnEngineEnable();
+                c.m_EnableCalled = true;
+                c.OnEngineEnable();
             }
         }
 
@@ -78,17 +77,17 @@ namespace UnityEngine
         {
             foreach (Component c in go.m_Components.ToArray())
             {
-                if (c is Behaviour b) DisableComponent(b);
+                DisableComponent(c);
                 if (c is MonoBehaviour m) m.StopAllCoroutines();
             }
             foreach (Transform ch in go.transform.m_Children.ToArray()) Deactivate(ch.gameObject);
         }
 
-        internal static void DisableComponent(Behaviour b)
+        internal static void DisableComponent(Component c)
         {
-            if (!b.m_EnableCalled) return;
-            b.m_EnableCalled = false;
-            b.OnEngineDisable();
+            if (!c.m_EnableCalled) return;
+            c.m_EnableCalled = false;
+            c.OnEngineDisable();
         }
 
         internal static void DestroyNow(Object obj)
@@ -105,17 +104,26 @@ namespace UnityEngine
             else if (obj is Transform) Debug.LogError("Destroying the transform component is not permitted.");
             else if (obj is Component c)
             {
-                if (c is Behaviour b) { DisableComponent(b); if (b.m_Awoken) b.OnEngineDestroy(); }
+                DisableComponent(c);
+                if (c.m_Awoken) c.OnEngineDestroy();
                 Refs.Remove(c.gameObject.m_Components, c);
                 c.m_Destroyed = true;
             }
             else obj.m_Destroyed = true;
         }
 
+        // As when Unity unloads a scene or quits: every OnDisable first, then every OnDestroy.
+        internal static void DestroyRoots(Func<GameObject, bool> which)
+        {
+            GameObject[] roots = s_Objects.Where(g => g && g.transform.parent == null && which(g)).ToArray();
+            foreach (GameObject g in roots) if (g.activeInHierarchy) { g.m_ActiveSelf = false; Deactivate(g); }
+            foreach (GameObject g in roots) DestroyNow(g);
+        }
+
         static void DestroyTree(GameObject g)
         {
             if (g.m_Destroyed) return;
-            foreach (Component c in g.m_Components.ToArray()) if (c is Behaviour b && b.m_Awoken && !c.m_Destroyed) b.OnEngineDestroy();
+            foreach (Component c in g.m_Components.ToArray()) if (c.m_Awoken && !c.m_Destroyed) c.OnEngineDestroy();
             foreach (Transform ch in g.transform.m_Children.ToArray()) DestroyTree(ch.gameObject);
             g.m_Destroyed = true;
             foreach (Component c in g.m_Components) c.m_Destroyed = true;
@@ -191,7 +199,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (GameObject g in s_Objects.ToArray()) if (g && g.transform.parent == null) DestroyNow(g);
+            DestroyRoots(g => true);
             foreach (GameObject g in s_Assets.Concat(s_Objects).ToArray()) { g.m_Destroyed = true; foreach (Component c in g.m_Components) c.m_Destroyed = true; }
             s_Objects.Clear(); s_Assets.Clear(); s_DestroyQueue.Clear(); s_Invokes.Clear();
             s_Deferring = s_BuildingAsset = s_InFrame = false;
@@ -305,7 +313,7 @@ namespace UnityEngine
             List<FieldInfo> list = new List<FieldInfo>();
             for (Type t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly && !f.IsNotSerialized && Serializable(f.FieldType))
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && Serializable(f.FieldType))
                         list.Add(f);
             return s_Fields[type] = list.ToArray();
         }

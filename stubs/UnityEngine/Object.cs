@@ -155,6 +155,12 @@ namespace UnityEngine
         public Transform transform { get { return m_GameObject.transform; } }
         public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
         public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
+        internal bool m_Awoken, m_EnableCalled;
+        internal virtual bool EngineEnabled { get { return true; } }
+        internal virtual void OnEngineAwake() { }
+        internal virtual void OnEngineEnable() { }
+        internal virtual void OnEngineDisable() { }
+        internal virtual void OnEngineDestroy() { }
         internal virtual void OnEngineFrame() { }
 
         public T GetComponent<T>() { return m_GameObject.m_Components.OfType<T>().FirstOrDefault(x => Alive(x)); }
@@ -192,11 +198,7 @@ namespace UnityEngine
             }
         }
         public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject.activeInHierarchy; } }
-        internal bool m_Awoken, m_EnableCalled;
-        internal virtual void OnEngineAwake() { }
-        internal virtual void OnEngineEnable() { }
-        internal virtual void OnEngineDisable() { }
-        internal virtual void OnEngineDestroy() { }
+        internal override bool EngineEnabled { get { return m_Enabled; } }
     }
 
     public class ScriptableObject : Object

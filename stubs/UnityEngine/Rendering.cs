@@ -130,12 +130,15 @@ namespace UnityEngine
             public MinMaxGradient startColor { get { return m_System.m_StartColor; } set { m_System.m_StartColor = value; } }
         }
         [SerializeField] internal MinMaxGradient m_StartColor = new MinMaxGradient(Color.white);
+        public bool playOnAwake = true;
         // A played system runs for one second, then stops.
         float m_Time = -1f;
         public MainModule main { get { return new MainModule { m_System = this }; } }
         public bool isPlaying { get { return m_Time >= 0; } }
         public void Play() { foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>()) p.m_Time = 0; }
         public void Stop() { foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true)) p.m_Time = -1; }
+        internal override void OnEngineEnable() { if (playOnAwake) m_Time = 0; }
+        internal override void OnEngineDisable() { m_Time = -1; }
         internal override void OnEngineFrame()
         {
             if (m_Time < 0) return;
@@ -221,7 +224,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f, nearClipPlane = 0.3f, orthographicSize = 5f;
+        public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f;
         public bool orthographic;
         public static Camera main
         {

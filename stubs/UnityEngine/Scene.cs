@@ -74,7 +74,7 @@ namespace UnityEngine.SceneManagement
         static void Load(string name)
         {
             if (!s_Builders.TryGetValue(name, out Action build)) throw new ArgumentException("Scene '" + name + "' is not registered (SceneManager.RegisterScene).");
-            foreach (GameObject g in Engine.s_Objects.ToArray()) if (g && g.transform.parent == null && !g.m_DontDestroy) Engine.DestroyNow(g);
+            Engine.DestroyRoots(g => !g.m_DontDestroy);
             Engine.BuildDeferred(build);
         }
 

@@ -47,8 +47,10 @@ namespace UnityEngine.UI
 
     public class Graphic : UIBehaviour
     {
+        static Material s_Default = new Material((Shader)null) { name = "Default UI Material" };
         public Color color = Color.white;
-        public Material material;
+        [SerializeField] Material m_Material;
+        public Material material { get { return m_Material ?? s_Default; } set { m_Material = value; } }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
     public class MaskableGraphic : Graphic { }
@@ -58,10 +60,7 @@ namespace UnityEngine.UI
         public float fillAmount = 1f;
     }
 
-    public class Text : MaskableGraphic
-    {
-        public string text = "";
-    }
+    public class Text : MaskableGraphic { }
 
     public class Selectable : UIBehaviour
     {
@@ -79,7 +78,7 @@ namespace UnityEngine.UI
     {
         public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
-        internal float minValue, maxValue = 1f;
+        public float minValue, maxValue = 1f;
         [SerializeField] float m_Value;
         public float value
         {

@@ -1,13 +1,13 @@
 using System.Collections.Generic;
 using System.Text.Json.Serialization;
-using UnityEngine;
+using ElneRex.FFSocial;
 
 namespace ElneRex.SaveData
 {
     /// <summary>
-    /// The achievements' progress (0..1 each). Progress only goes up. SubmitAchievements reports
-    /// what changed since the last submit; there is no achievements service here, so a submit
-    /// records the progress as reported and logs it. Reached through cMasterManager.m_Achievements
+    /// The achievements' progress (0..1 each, 1 = unlocked), kept by achievement name. Progress
+    /// only goes up. SubmitAchievements reports what rose since the last submit to the platform
+    /// (cNativeSocial.Agent) when signed in. Reached through cMasterManager.m_Achievements
     /// (GetInstance).
     /// </summary>
     public class cSaveDataComponent_Achievements : cSaveDataComponent
@@ -59,10 +59,15 @@ namespace ElneRex.SaveData
             }
 
             /// <summary>
-            /// Marks every achievement's progress as submitted; returns true if any was new.
+            /// Reports every achievement whose progress rose since it was last reported to the
+            /// signed-in platform, and marks it reported. Returns true if any was reported. While
+            /// nobody is signed in the progress stays pending.
             /// </summary>
             internal bool Submit()
             {
+                if (!cNativeSocial.AgentSet || !cNativeSocial.Agent.IsLoggedIn())
+                    return false;
+
                 bool bAnySubmitted = false;
                 foreach (KeyValuePair<string, float> progress in m_Progress)
                 {
@@ -70,14 +75,10 @@ namespace ElneRex.SaveData
                     m_SubmittedProgress.TryGetValue(progress.Key, out fSubmitted);
                     if (progress.Value > fSubmitted)
                     {
-                        Debug.Log("Achievement " + progress.Key + " progress " + (progress.Value * 100.0f) + "%" + (progress.Value >= 1.0f ? " (completed)" : ""));
+                        cNativeSocial.Agent.ReportAchievementProgress(progress.Key, progress.Value);
+                        m_SubmittedProgress[progress.Key] = progress.Value;
                         bAnySubmitted = true;
                     }
-                }
-
-                if (bAnySubmitted)
-                {
-                    m_SubmittedProgress = new Dictionary<string, float>(m_Progress);
                 }
                 return bAnySubmitted;
             }
