@@ -25,7 +25,7 @@ namespace Host
         /// <summary>
         /// Resets the engine, points Application.persistentDataPath at dataPath (null keeps the engine's
         /// default: GAME_DATA_PATH, else ./SaveData), registers the scenes and resources, loads the boot
-        /// scene and runs frames until the title screen shows and takes input.
+        /// scene and runs frames until the title screen shows and takes input, or the remote message opens over it.
         /// </summary>
         public static GameHost Start(string dataPath)
         {
@@ -38,7 +38,7 @@ namespace Host
             UnityEngine.SceneManagement.SceneManager.LoadScene(Scenes.Boot);
 
             GameHost host = new GameHost();
-            host.RunUntil(host.AtTitle, MaxStartFrames);
+            host.RunUntil(() => host.AtTitle() || host.State == cGameManager.eState.FFMESSAGE_SCREEN && host.IsPageVisible(cPage.ePage.ELNEREX_MESSAGE_SCREEN), MaxStartFrames);
             // The title takes taps once its input delay (cTapToPlay, half a second) has passed.
             host.Wait(TitleSettleSeconds);
             return host;
@@ -171,8 +171,31 @@ namespace Host
         /// <summary>True while a pitched ball (or other projectile) is inside the reticule, i.e. a tap now hits it.</summary>
         public bool ProjectileInReticule()
         {
+            return Pitched(cPitchManager.cProjectile.ePositionState.ENCASED_IN_RETICULE) || Pitched(cPitchManager.cProjectile.ePositionState.OVERLAPPING_CENTRE);
+        }
+
+        /// <summary>True while a pitched projectile is in the reticule's centre zone, i.e. a tap now hits a homerun.</summary>
+        public bool ProjectileInCentre()
+        {
+            return Pitched(cPitchManager.cProjectile.ePositionState.OVERLAPPING_CENTRE);
+        }
+
+        /// <summary>True when a pitched projectile not hit yet is in that position (the reticule tests of cPitchManager).</summary>
+        static bool Pitched(cPitchManager.cProjectile.ePositionState state)
+        {
             cPitchManager pitch = Master.m_PitchManager;
-            return pitch != null && (bool)typeof(cPitchManager).GetField("m_bProjectileInHitBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(pitch);
+            if (pitch == null)
+            {
+                return false;
+            }
+            foreach (cPitchManager.cProjectile p in (List<cPitchManager.cProjectile>)typeof(cPitchManager).GetField("m_ActiveProjectiles", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(pitch))
+            {
+                if (p.m_bTrackScreenPosition && p.m_PositionState == state)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         /// <summary>The jumbotron's screen state, its texts and the strikes it shows.</summary>
@@ -199,6 +222,28 @@ namespace Host
         public bool FreeGiftReady()
         {
             return Master.m_FreeGiftManager.IsFreeGiftReady();
+        }
+
+        /// <summary>
+        /// What a set's container on the collections screen shows: its characters ("-" for an empty slot), bat and two
+        /// balls as owned or locked, and its button, e.g. "JUNGLE: locked locked locked, bat locked, balls locked locked, Buy".
+        /// </summary>
+        public string CollectionSet(cCollectionSetManager.eCollectionSet set)
+        {
+            cCollectionSetContainer box = Master.m_CollectionSetManager.m_CollectionSetContainers[(int)set];
+            StringBuilder sb = new StringBuilder(set.ToString()).Append(':');
+            for (int i = 0; i < box.m_CharacterRenderer.Length; ++i)
+            {
+                sb.Append(' ').Append(string.IsNullOrEmpty(Master.m_CollectionSetManager.GetCharacterSoomlaID(set, i)) ? "-" : Looks(box.m_CharacterRenderer[i]));
+            }
+            sb.Append(", bat ").Append(Looks(box.m_BatRenderer)).Append(", balls ").Append(Looks(box.m_BallRenderer_Left)).Append(' ').Append(Looks(box.m_BallRenderer_Right));
+            return sb.Append(", ").Append(box.m_BuyButton != null && box.m_BuyButton.activeSelf ? "Buy" : box.m_EquipButton.activeSelf ? "Equip" : "Equipped").ToString();
+        }
+
+        /// <summary>The host names the locked materials "...Locked".</summary>
+        static string Looks(Renderer r)
+        {
+            return r.sharedMaterial != null && r.sharedMaterial.name.EndsWith("Locked") ? "locked" : "owned";
         }
 
         // ---------------------------------------------------------------- input
@@ -283,6 +328,28 @@ namespace Host
             return false;
         }
 
+        /// <summary>
+        /// Drags the visible, interactable UI Slider on the object of that name (e.g. "GraphicsQuality") to value,
+        /// which the slider clamps to its range, then runs one frame.
+        /// </summary>
+        public bool Slide(string objectName, float value)
+        {
+            if (!EventsEnabled())
+            {
+                return false;
+            }
+            foreach (UnityEngine.UI.Slider slider in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Slider>())
+            {
+                if (slider.gameObject.name == objectName && slider.enabled && slider.IsInteractable())
+                {
+                    slider.value = value;
+                    Frames(1);
+                    return true;
+                }
+            }
+            return false;
+        }
+
         /// <summary>A button without a cButton goes by its parent's and its own name, e.g. "JUNGLESet/Buy".</summary>
         static string ButtonName(UnityEngine.UI.Button ui)
         {
@@ -316,6 +383,42 @@ namespace Host
                 }
             }
             return found;
+        }
+
+        /// <summary>
+        /// A swipe of dx screen pixels across the carousel of that name ("Characters", "Bats", "Balls") as the
+        /// EventSystem delivers it: over six frames the ScrollRect moves its content with the finger (content
+        /// width = the carousel's content holder) and the scene's EventTrigger sends Drag (cCharacterSelection.OnDrag);
+        /// then the finger lifts at rest (velocity 0) and EndDrag (DragEnd) is sent. Runs those frames.
+        /// </summary>
+        public bool Drag(string carousel, float dx)
+        {
+            if (!EventsEnabled())
+            {
+                return false;
+            }
+            foreach (cCharacterSelection s in UnityEngine.Object.FindObjectsOfType<cCharacterSelection>())
+            {
+                if (s.gameObject.name != carousel || !s.gameObject.activeInHierarchy)
+                {
+                    continue;
+                }
+                float width = ((RectTransform)s.m_ContentHolder).sizeDelta.x;
+                for (int i = 0; i < 6; ++i)
+                {
+                    s.OnDrag();
+                    if (s.m_ScrollRect.horizontal && width > 0f)
+                    {
+                        s.m_ScrollRect.horizontalNormalizedPosition = Mathf.Clamp01(s.m_ScrollRect.horizontalNormalizedPosition - dx / 6f / width);
+                    }
+                    Frames(1);
+                }
+                s.m_ScrollRect.velocity = Vector2.zero;
+                s.DragEnd();
+                Frames(1);
+                return true;
+            }
+            return false;
         }
 
         /// <summary>The Escape (Android back) key for the next frame; runs that frame.</summary>
@@ -367,6 +470,21 @@ namespace Host
                         }
                         return Click(parts[1]) ? "clicked " + parts[1] + " -> " + State : "no visible, interactable button " + parts[1];
 
+                    case "drag":
+                        if (parts.Length != 3)
+                        {
+                            return "usage: drag <carousel> <dx>";
+                        }
+                        return Drag(parts[1], float.Parse(parts[2], CultureInfo.InvariantCulture)) ? "dragged " + parts[1] + " -> " + State : "no visible carousel " + parts[1];
+
+                    case "slide":
+                        if (parts.Length != 3)
+                        {
+                            return "usage: slide <object name> <value>";
+                        }
+                        float to = float.Parse(parts[2], CultureInfo.InvariantCulture);
+                        return Slide(parts[1], to) ? "slid " + parts[1] + " to " + to.ToString(CultureInfo.InvariantCulture) + " -> " + State : "no visible, interactable slider " + parts[1];
+
                     case "back":
                         Back();
                         return "back -> " + State;
@@ -379,8 +497,23 @@ namespace Host
                     case "show":
                         return Show();
 
+                    case "pause":
+                    case "resume":
+                        // The app leaves or comes back to the front (OnApplicationPause); lists the alarms it sets meanwhile.
+                        int nCalls = AndroidDevice.Calls.Count;
+                        Engine.ApplicationPause(parts[0] == "pause");
+                        StringBuilder alarms = new StringBuilder(parts[0] + "d -> " + State);
+                        for (int i = nCalls; i < AndroidDevice.Calls.Count; ++i)
+                        {
+                            if (AndroidDevice.Calls[i].Contains(".putExtra(") || AndroidDevice.Calls[i].Contains(".set("))
+                            {
+                                alarms.Append("\n  device: ").Append(AndroidDevice.Calls[i]);
+                            }
+                        }
+                        return alarms.ToString();
+
                     default:
-                        return "unknown command: " + parts[0] + " (tap [X Y], press <eButton>, click <name>, back, wait <seconds>, show, quit)";
+                        return "unknown command: " + parts[0] + " (tap [X Y], press <eButton>, click <name>, drag <carousel> <dx>, slide <name> <value>, back, wait <seconds>, show, pause, resume, quit)";
                 }
             }
             catch (Exception e)
@@ -395,7 +528,7 @@ namespace Host
         }
 
         /// <summary>
-        /// The game state, level, coins and keys, music, jumbotron, free gift, and the visible pages with their buttons
+        /// The game state, level, coins and keys, music, jumbotron, free gift, the addresses opened and the last share intent, and the visible pages with their buttons
         /// (cButtons by type, other buttons as [parent/name]; "(off)" when not interactable) and texts.
         /// </summary>
         public string Show()
@@ -414,9 +547,18 @@ namespace Host
             sb.Append("jumbotron: ").Append(Jumbotron()).Append('\n');
             if (State == cGameManager.eState.PLAYING)
             {
-                sb.Append("reticule: ").Append(ProjectileInReticule() ? "ball in" : "empty").Append('\n');
+                sb.Append("reticule: ").Append(ProjectileInCentre() ? "ball in centre" : ProjectileInReticule() ? "ball in" : "empty").Append('\n');
             }
             sb.Append("free gift: ").Append(FreeGiftReady() ? "ready" : "in " + m.m_FreeGiftManager.GetTimeTillNextFreeGift(false) + " s").Append('\n');
+            if (Application.OpenedURLs.Count > 0)
+            {
+                sb.Append("opened: ").Append(string.Join(", ", Application.OpenedURLs)).Append('\n');
+            }
+            string shared = AndroidDevice.Calls.FindLast(c => c.StartsWith("android.content.Intent.putExtra("));
+            if (shared != null)
+            {
+                sb.Append("last share intent: ").Append(shared).Append('\n');
+            }
             foreach (cPage page in VisiblePages())
             {
                 sb.Append("page ").Append(page.m_Page);
@@ -435,6 +577,10 @@ namespace Host
                 {
                     sb.Append("  buttons: ").Append(string.Join(", ", buttons)).Append('\n');
                 }
+                foreach (UnityEngine.UI.Slider slider in page.GetComponentsInChildren<UnityEngine.UI.Slider>(false))
+                {
+                    sb.Append("  slider ").Append(slider.gameObject.name).Append(": ").Append(slider.value.ToString(CultureInfo.InvariantCulture)).Append(slider.IsInteractable() ? string.Empty : " (off)").Append('\n');
+                }
                 // Texts of the same name (e.g. the level scroller's numbers) share a line.
                 List<string> names = new List<string>();
                 Dictionary<string, List<string>> values = new Dictionary<string, List<string>>();
@@ -450,6 +596,10 @@ namespace Host
                 foreach (string name in names)
                 {
                     sb.Append("  ").Append(name).Append(": ").Append(string.Join(" | ", values[name])).Append('\n');
+                }
+                for (int i = 0; page.m_Page == cPage.ePage.COLLECTIONS_SCREEN && i < (int)cCollectionSetManager.eCollectionSet.NOT_SET; ++i)
+                {
+                    sb.Append("  ").Append(CollectionSet((cCollectionSetManager.eCollectionSet)i)).Append('\n');
                 }
             }
             return sb.ToString().TrimEnd();

@@ -83,7 +83,7 @@ namespace Host
             { cPage.ePage.CHARACTER_SELECT_TUTORIAL_SCREEN, c => B.Ui("Hand", c, 0, -200) },
             { cPage.ePage.COLLECTION_SET_TUTORIAL_SCREEN, c => B.Button(E.COLLECTIONS_SCREEN_TUTORIAL_CLOSE, c, 0, -700, back: true) },
             { cPage.ePage.DISABLE_ADS_SCREEN, DisableAds },
-            { cPage.ePage.REMOVE_ADS_SCREEN, c => { RemoveAdsPurchase(c); B.Button(E.REMOVE_ADS_BACK, c, 0, -300, back: true); } },
+            { cPage.ePage.REMOVE_ADS_SCREEN, c => B.Button(E.REMOVE_ADS_BACK, c, 0, -300, back: true) },
             { cPage.ePage.REMOVE_ADS_PURCHASE_SCREEN, c => { RemoveAdsPurchase(c); B.Button(E.REMOVE_ADS_NO_THANKS, c, 0, -300, back: true); } },
             { cPage.ePage.RATE_ME_SCREEN, c => { B.Button(E.RATE_ME_SCREEN_OK, c, 0, 0); B.Button(E.RATE_ME_SCREEN_LATER, c, 0, -300, back: true); } },
             { cPage.ePage.ALLOW_NOTIFICATIONS_SCREEN, c => { B.Button(E.ALLOW_NOTIFICATIONS_OK, c, 0, 0); B.Button(E.ALLOW_NOTIFICATIONS_LATER, c, 0, -300, back: true); } },
@@ -299,7 +299,12 @@ namespace Host
             scroll.AddComponent<ScrollRect>();
             cLevelNumberScroller scroller = scroll.AddComponent<cLevelNumberScroller>();
             scroller.m_ScrollRect = scroll.GetComponent<ScrollRect>();
-            scroller.m_ContentHolder = B.Ui("Levels", scroll.transform, 0, 0, 1080, 200).transform;
+            // The content stretches over the scroller's width plus its sizeDelta, so position 0 and 1 centre the first and last number.
+            RectTransform levels = (RectTransform)B.Ui("Levels", scroll.transform, 0, 0, 0, 200).transform;
+            levels.anchorMin = new Vector2(0, 0.5f);
+            levels.anchorMax = new Vector2(1, 0.5f);
+            scroller.m_ScrollRect.content = levels;
+            scroller.m_ContentHolder = levels;
             scroller.m_TextPrefab = B.Text("LevelNumber", scroll.transform, "0");
             scroller.m_TextPrefab.gameObject.SetActive(false);
             r.m_LevelScroller = scroller;
@@ -354,7 +359,19 @@ namespace Host
             B.Button(E.SHOW_LEADERBOARDS, c, 250, -200);
             B.Button(E.FB_LIKE_BUTTON, c, -250, -400);
             B.Button(E.CREDITS_SCREEN_ENTER, c, 250, -400);
+            Transform languages = B.Ui("Languages", c, 0, -560, 1080, 150).transform;
+            Language("English", languages, -250);
+            Language("Spanish", languages, 250);
             B.Button(E.SETTINGS_SCREEN_LEAVE, c, 0, -700, back: true);
+        }
+
+        /// <summary>A language choice: a plain button whose click the inspector wires to SetLanguage.ApplyLanguage.</summary>
+        static void Language(string language, Transform c, float x)
+        {
+            UnityEngine.UI.Button b = B.PlainButton(language, c, x, 0, 300, 100);
+            I2.Loc.SetLanguage set = b.gameObject.AddComponent<I2.Loc.SetLanguage>();
+            set._Language = language;
+            b.onClick.AddListener(set.ApplyLanguage);
         }
 
         static void Credits(Transform c)
@@ -371,12 +388,14 @@ namespace Host
             B.Button(E.WATCH_ADS_WATCH_AD, c, 0, 0);
             B.Button(E.WATCH_ADS_REMOVE, c, 0, -200);
             B.Button(E.WATCH_ADS_NO_THANKS, c, 0, -400, back: true);
+            // The popup's own purchase: cRemoveAdsPurchase locks this page's buttons and, once paid, carries on from it.
+            RemoveAdsPurchase(c, -600);
         }
 
         /// <summary>The remove-ads purchase button: its click starts the store purchase of "remove_adverts_01".</summary>
-        static void RemoveAdsPurchase(Transform c)
+        static void RemoveAdsPurchase(Transform c, float y = 0)
         {
-            UnityEngine.UI.Button button = B.PlainButton("RemoveAdsPurchase", c, 0, 0);
+            UnityEngine.UI.Button button = B.PlainButton("RemoveAdsPurchase", c, 0, y);
             cRemoveAdsPurchase purchase = button.gameObject.AddComponent<cRemoveAdsPurchase>();
             purchase.m_SoomlaID = "remove_adverts_01";
             button.onClick.AddListener(purchase.PurchaseItem);

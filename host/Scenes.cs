@@ -48,7 +48,7 @@ namespace Host
             Build.Go("MasterManager", null, typeof(cMasterManager));
             Build.Go("TweakablesManager", null, typeof(cTweakablesManager));
             Build.Go("StoreManager", null, typeof(cFatStoreManager));
-            Build.Go("RalsaTro", null, typeof(RalsaTro));
+            Build.Go("RalsaTro", null, typeof(RalsaTro)).GetComponent<RalsaTro>().m_P4Version = "4127";
             Services();
             Audio();
             Characters();

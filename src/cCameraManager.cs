@@ -147,14 +147,11 @@ public class cCameraManager : MonoBehaviour
 
 	public void ZoomByLifesLeft(int livesLeft, bool watchedAd = false)
 	{
-		// Three or more lives starts a FAR glide, which the else branch below at once replaces
-		// with DEFAULT because lives is not 2 or 1.
 		if( livesLeft >= 3 )
 		{
 			LerpTo(eCameraAnchor.FAR);
 		}
-
-		if( livesLeft == 2 )
+		else if( livesLeft == 2 )
 		{
 			LerpTo(eCameraAnchor.MID);
 		}

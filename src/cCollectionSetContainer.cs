@@ -87,6 +87,12 @@ public class cCollectionSetContainer : MonoBehaviour, IAwake
 
 	private void OnEnable()
 	{
+		// A set unlocked on the title screen, while this screen was hidden, plays its unlock now.
+		if ( m_UnlockingInProgress == eUnlockProgress.UNLOCKING ) {
+			SetUnlocked();
+			RefreshUI();
+			return;
+		}
 		bool bUnlocked = false;
 		if ( cMasterManager.GetInstance().m_SaveDataPlayer.GetSaveData().IsCollectionSetOwned( m_Set ) )
 		{

@@ -146,7 +146,7 @@ public class cDifficultyManager : MonoBehaviour {
 				string[] arr = radii.Split ('|');
 				for (int a = 0, aa = arr.Length; a < aa; a++) 
 				{
-					m_HomerunRadiusSizes.Add (int.Parse (arr [a]));
+					m_HomerunRadiusSizes.Add (float.Parse (arr [a]));
 				}
 			}
 			string reticule_slowdown = remoteData.GetStringFromXml ("reticuleSlowdown", pNode, string.Empty);

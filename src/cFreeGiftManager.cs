@@ -151,9 +151,9 @@ public class cFreeGiftManager : MonoBehaviour
 			}
 
 			var nextTimeInterval = GetNextTimeInterval(lastIndexGiven);
-			// The saved timestamp is subtracted from the interval directly, so the result is that
-			// interval minus the stored value, clamped at zero.
-			var currentTime = lastGivenTimeStamp;
+			// The time since the claim (now minus the saved Unix time stamp) is taken from the
+			// interval, clamped at zero.
+			var currentTime = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() - lastGivenTimeStamp;
 			var result = nextTimeInterval - currentTime;
 			if (result < 0)
 				result = 0;

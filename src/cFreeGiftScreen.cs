@@ -237,7 +237,9 @@ public class cFreeGiftScreen : MonoBehaviour
                 }
                 break;
             case eState.PRIZE_DISPLAYED:
-                cMasterManager.GetInstance().m_FreeGiftManager.MarkGiftAsCollected();
+                // The gift was already recorded before the doubled reward's animation.
+                if (!m_bDoubleRewarded)
+                    cMasterManager.GetInstance().m_FreeGiftManager.MarkGiftAsCollected();
                 cMasterManager.GetInstance().m_UIManager.TryGetPage(cPage.ePage.FREE_GIFT_SCREEN).SetButtonsInteractable(true);
                 if (m_bRewardIsKeys)
                 {

@@ -459,15 +459,18 @@ public class cResultsScreen : MonoBehaviour, IAwake
       return;
     }
 
-    // Only a matching id unlocks and equips a bat; the bat index is used even when the id is the
-    // remove-ads one.
+    // Only a matching id counts, and only a bat purchase (not the remove-ads one) unlocks and
+    // equips the offered bat.
     if (itemId.Equals(m_PurchaseBatSoomla))
     {
-      cMasterManager.GetInstance().m_SaveDataPlayer.GetSaveData().UnlockBat(m_nLastBatOfferIndex);
-      cMasterManager.GetInstance().m_SaveDataPlayer.GetSaveData().EquipBat(m_nLastBatOfferIndex);
+      if (!itemId.Equals("remove_adverts_01"))
+      {
+        cMasterManager.GetInstance().m_SaveDataPlayer.GetSaveData().UnlockBat(m_nLastBatOfferIndex);
+        cMasterManager.GetInstance().m_SaveDataPlayer.GetSaveData().EquipBat(m_nLastBatOfferIndex);
 
-      cSaveDataManager.GetInstance().SaveGame();
-      cMasterManager.GetInstance().m_PlayerManager.UpdateBat(false);
+        cSaveDataManager.GetInstance().SaveGame();
+        cMasterManager.GetInstance().m_PlayerManager.UpdateBat(false);
+      }
 
       m_PurchaseBatSoomla = string.Empty;
       m_nLastBatOfferIndex = -1;

@@ -213,11 +213,11 @@ public class cTweakablesManager : MonoBehaviour
 
     public int GetBallPrice(string ballName)
     {
-        return 100;
+        return m_BallPrice;
     }
 
     public int GetBatPrice(string batName)
     {
-        return 100;
+        return m_BatPrice;
     }
 }

@@ -141,7 +141,7 @@ namespace ElneRex
 
             string title, message, url;
             remoteDataManager.GetFFMessageContents(out title, out message, out url);
-            return !string.IsNullOrEmpty(title) || !string.IsNullOrEmpty(message);
+            return (!string.IsNullOrEmpty(title) || !string.IsNullOrEmpty(message)) && !remoteDataManager.IsFFMessageShown();
         }
 
         private bool HasPaidToRemoveAdverts()

@@ -15,7 +15,8 @@ namespace UnityEngine
 
     // Calls: "Class.method(arg1, arg2)" as called. Answer(method, value): what calls of that method (or field reads of
     // that name) return; otherwise a string is "", an array is empty, an AndroidJavaObject is a fresh recorded one,
-    // anything else is its default. Proxies: every AndroidJavaProxy made, so a test can call back into one.
+    // System.currentTimeMillis the device clock (Unix ms), anything else is its default. Proxies: every
+    // AndroidJavaProxy made, so a test can call back into one.
     public static class AndroidDevice
     {
         public static List<string> Calls = new List<string>();
@@ -47,6 +48,7 @@ namespace UnityEngine
         {
             Type t = typeof(T);
             if (t == typeof(string)) return (T)(object)"";
+            if (method == "currentTimeMillis") return (T)(object)DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
             if (t.IsArray) return (T)(object)Array.CreateInstance(t.GetElementType(), 0);
             if (t == typeof(AndroidJavaClass)) return (T)(object)new AndroidJavaClass(args != null && args.Length > 0 && args[0] is string s ? s : method);
             if (t == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(method);

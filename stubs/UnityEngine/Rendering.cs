@@ -94,7 +94,7 @@ namespace UnityEngine
         public Material[] sharedMaterials = new Material[1];
         bool m_Instanced;
         public Material sharedMaterial { get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; } set { if (sharedMaterials.Length == 0) sharedMaterials = new Material[1]; sharedMaterials[0] = value; } }
-        // Like Unity, the first use of material/materials gives this renderer its own copies.
+        // Like Unity, the first use of material/materials gives this renderer its own copies; the arrays go in and out as copies.
         public Material material { get { return materials.Length > 0 ? materials[0] : null; } set { sharedMaterial = value; m_Instanced = true; } }
         public Material[] materials
         {
@@ -105,9 +105,9 @@ namespace UnityEngine
                     sharedMaterials = sharedMaterials.Select(m => m == null ? new Material((Shader)null) : new Material(m)).ToArray();
                     m_Instanced = true;
                 }
-                return sharedMaterials;
+                return (Material[])sharedMaterials.Clone();
             }
-            set { sharedMaterials = value; m_Instanced = true; }
+            set { sharedMaterials = (Material[])value.Clone(); m_Instanced = true; }
         }
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }

@@ -115,7 +115,21 @@ namespace UnityEngine
         public Vector2 pivot = new Vector2(0.5f, 0.5f), sizeDelta = new Vector2(100, 100);
         public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
         public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
-        public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
+        /// <summary>Anchors apart (e.g. 0 and 1 on x) stretch the rect over that share of the parent rect, plus sizeDelta.</summary>
+        public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f);
+        public Rect rect
+        {
+            get
+            {
+                Vector2 size = sizeDelta;
+                RectTransform p = parent as RectTransform;
+                if (p != null && (anchorMin.x != anchorMax.x || anchorMin.y != anchorMax.y))
+                {
+                    size += Vector2.Scale(anchorMax - anchorMin, new Vector2(p.rect.width, p.rect.height));
+                }
+                return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
+            }
+        }
         public Vector2 offsetMax
         {
             get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); }

@@ -96,8 +96,24 @@ namespace UnityEngine.UI
     public class ScrollRect : UIBehaviour
     {
         public bool horizontal = true, vertical = true, inertia = true;
-        public float horizontalNormalizedPosition, verticalNormalizedPosition;
+        public float verticalNormalizedPosition;
         public Vector2 velocity;
+        /// <summary>The scrolled content, centred in this rect; horizontalNormalizedPosition 0 shows its left end, 1 its right end.</summary>
+        public RectTransform content;
+        float m_fHorizontal;
+        public float horizontalNormalizedPosition
+        {
+            get { return m_fHorizontal; }
+            set
+            {
+                m_fHorizontal = value;
+                if (content != null)
+                {
+                    float hidden = content.rect.width - ((RectTransform)transform).rect.width;
+                    content.anchoredPosition = new Vector2((0.5f - value) * hidden, content.anchoredPosition.y);
+                }
+            }
+        }
     }
 
     public class LayoutGroup : UIBehaviour { }

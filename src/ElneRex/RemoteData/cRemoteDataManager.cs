@@ -153,6 +153,11 @@ namespace ElneRex.RemoteData
             PlayerPrefs.Save();
         }
 
+        public bool IsFFMessageShown()
+        {
+            return PlayerPrefs.GetString(PREFS_FF_MESSAGE_SHOWN, string.Empty) == GetFFMessageIdentity();
+        }
+
         private string GetFFMessageIdentity()
         {
             string szTitle, szMessage, szURL;

@@ -244,24 +244,13 @@ public class cSaveDataComponent_Player : cSaveDataComponent
 		/// <summary>
 		/// giftNumber: the number of the last gift given (1 for the first), and lastIndexGiven: the
 		/// interval index it was given at; both -1 if no gift was ever given.
-		/// secondsSinceLastGift: the seconds since the last gift was given (0 if none was).
+		/// lastGivenTimeStamp: when the last gift was given, in Unix seconds (UTC) (0 if none was).
 		/// </summary>
-		public void GetLastFreeGiftData( out int giftNumber, out int secondsSinceLastGift, out int lastIndexGiven )
+		public void GetLastFreeGiftData( out int giftNumber, out int lastGivenTimeStamp, out int lastIndexGiven )
 		{
 			giftNumber = m_nLastFreeGiftNumber;
 			lastIndexGiven = m_nLastFreeGiftIndex;
-
-			if( m_nLastFreeGiftNumber == -1 && m_nLastFreeGiftIndex == -1 )
-			{
-				secondsSinceLastGift = 0;
-				return;
-			}
-
-			long lElapsed = GetUnixTimeNow() - m_lLastFreeGiftTime;
-			// A clock set back counts as no time passed.
-			if( lElapsed < 0 ) lElapsed = 0;
-			if( lElapsed > int.MaxValue ) lElapsed = int.MaxValue;
-			secondsSinceLastGift = (int)lElapsed;
+			lastGivenTimeStamp = (int)m_lLastFreeGiftTime;
 		}
 
 		/// <summary>
