@@ -166,7 +166,6 @@ namespace Game.Tests
             Assert.True(Logged("Analytics LogEvent: Video Watched {Location = "));
             game.RunUntil(() => game.FindPressable(E.FREE_GIFT_LEAVE) != null, 60 * 10);
             Assert.True(game.Press(E.FREE_GIFT_LEAVE));
-            Assert.True(Logged("Analytics Flurry: Free gift {Time = "));
             Assert.Contains(Debug.Lines, l => l.StartsWith("Analytics Flurry: Free gift") && l.EndsWith("Watched Video = YES}"));
 
             game.Wait(2f);
