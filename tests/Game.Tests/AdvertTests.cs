@@ -15,11 +15,15 @@ namespace Game.Tests
     {
         static AdFrameworkInterface Ads { get { return AdFrameworkInterface.GetInstance(); } }
 
-        /// <summary>Starts as after earlier runs: the batting tutorial done and the saved level reached.</summary>
-        GameHost StartPlayed(int level = 1)
+        /// <summary>Starts as after earlier runs: the batting tutorial done, the saved level reached, maybe the ads popup seen.</summary>
+        GameHost StartPlayed(int level = 1, bool adsPopupSeen = false)
         {
             Application.SetPersistentDataPath(m_DataPath);
             PlayerPrefs.SetInt("prefs_tutorial_batting", 1);
+            if (adsPopupSeen)
+            {
+                PlayerPrefs.SetInt("prefs_disable_ads_popup_seen", 1);
+            }
             cSaveDataComponent_Player.GetInstance().GetSaveData().TrySetCurrentLevel(level);
             return Start();
         }
@@ -204,9 +208,7 @@ namespace Game.Tests
         [Fact]
         public void RemoveAdsOfferFailsUnpaidAndPaidGivesNoBatAndNoAdverts()
         {
-            Application.SetPersistentDataPath(m_DataPath);
-            PlayerPrefs.SetInt("prefs_disable_ads_popup_seen", 1);
-            GameHost game = StartPlayed();
+            GameHost game = StartPlayed(1, true);
             // Adverts from the first run, as the remote tweakables may set it.
             GameHost.Master.m_TweakablesManager.m_nNumberOfRunsBeforeFirstInterstitial = 0;
             LoseRun(game);
