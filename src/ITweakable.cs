@@ -6,6 +6,5 @@
 /// </summary>
 public interface ITweakable
 {
-	void RegisterForTweakablesUpdate();
 	void UpdateTweakables();
 }

@@ -33,7 +33,6 @@ namespace TMPro
         public void SetText(string text) { this.text = text; }
         public void SetText(string text, float arg0) { this.text = Format(text, arg0, 0, 0); }
         public void SetText(string text, float arg0, float arg1) { this.text = Format(text, arg0, arg1, 0); }
-        public void SetText(string text, float arg0, float arg1, float arg2) { this.text = Format(text, arg0, arg1, arg2); }
 
         // As TextMeshPro: "{n}" is argument n rounded to a whole number, "{n:d}" is it with d decimals.
         static string Format(string text, float a0, float a1, float a2)

@@ -10,7 +10,6 @@ namespace UnityEngine
 
     public sealed class AndroidJavaException : Exception
     {
-        public AndroidJavaException(string message) : base(message) { }
     }
 
     // Calls: "Class.method(arg1, arg2)" as called. Answer(method, value): what calls of that method (or field reads of

@@ -9,17 +9,11 @@ namespace UnityEngine
     [Serializable]
     public struct Keyframe
     {
-        public float time, value, inTangent, outTangent;
-        [SerializeField] bool m_Tangents;
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0; m_Tangents = false; }
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; m_Tangents = true;
-        }
-        internal bool HasTangents { get { return m_Tangents; } }
+        public float time, value;
+        public Keyframe(float time, float value) { this.time = time; this.value = value; }
     }
 
-    // Between two keys: Hermite with the keys' tangents when a key was given tangents, else a straight line.
+    // Between two keys: a straight line.
     [Serializable]
     public class AnimationCurve
     {
@@ -38,9 +32,7 @@ namespace UnityEngine
                 float dt = b.time - a.time;
                 if (dt <= 0) return b.value;
                 float s = (t - a.time) / dt;
-                if (!a.HasTangents && !b.HasTangents) return a.value + (b.value - a.value) * s;
-                float s2 = s * s, s3 = s2 * s;
-                return (2 * s3 - 3 * s2 + 1) * a.value + (s3 - 2 * s2 + s) * dt * a.outTangent + (-2 * s3 + 3 * s2) * b.value + (s3 - s2) * dt * b.inTangent;
+                return a.value + (b.value - a.value) * s;
             }
             return keys[keys.Length - 1].value;
         }
@@ -113,7 +105,7 @@ namespace UnityEngine
         }
     }
 
-    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+    public enum AnimatorUpdateMode { Normal, UnscaledTime }
 
     public class StateMachineBehaviour : ScriptableObject
     {
@@ -127,7 +119,6 @@ namespace UnityEngine
         internal string m_Name;
         internal float m_Length, m_Time;
         public int shortNameHash { get { return Animator.StringToHash(m_Name); } }
-        public float normalizedTime { get { return m_Length > 0 ? m_Time / m_Length : 1f; } }
         public bool IsName(string name) { return name == m_Name || name == "Base Layer." + m_Name; }
     }
 

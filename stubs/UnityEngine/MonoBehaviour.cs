@@ -49,7 +49,6 @@ namespace UnityEngine
         internal MonoBehaviour m_Owner;
         internal Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal object m_Wait;
-        internal float m_WaitUntil;
         internal int m_Frame;
         internal bool m_Done;
 
@@ -61,8 +60,6 @@ namespace UnityEngine
             object w = m_Wait;
             if (w is WaitForEndOfFrame) return endOfFrame;
             if (endOfFrame) return false;
-            if (w is WaitForSeconds) return Time.time >= m_WaitUntil;
-            if (w is WaitForSecondsRealtime) return Time.realtimeSinceStartup >= m_WaitUntil;
             if (w is Coroutine c) return c.m_Done;
             if (w is AsyncOperation op) return op.isDone;
             return true;
@@ -87,23 +84,10 @@ namespace UnityEngine
                 object y = top.Current;
                 if (y is IEnumerator nested) { m_Stack.Push(nested); continue; }
                 m_Wait = y;
-                if (y is WaitForSeconds ws) m_WaitUntil = Time.time + ws.m_Seconds;
-                if (y is WaitForSecondsRealtime wr) m_WaitUntil = Time.realtimeSinceStartup + wr.m_Seconds;
                 return;
             }
         }
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal float m_Seconds;
-        public WaitForSeconds(float seconds) { m_Seconds = seconds; }
-    }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal float m_Seconds;
-        public WaitForSecondsRealtime(float time) { m_Seconds = time; }
-    }
 }

@@ -28,9 +28,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, false, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, false, null); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Cloner.Clone(original, parent, worldPositionStays, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone(original, null, true, Tuple.Create(position, rotation)); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, true, Tuple.Create(position, rotation)); }
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t)
@@ -180,7 +178,6 @@ namespace UnityEngine
             foreach (Transform ch in t.m_Children.ToArray()) Collect(ch, includeInactive, list);
         }
         static bool Alive(object o) { return o is Object ob && ob; }
-        public void SendMessage(string methodName, object value = null) { m_GameObject.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component

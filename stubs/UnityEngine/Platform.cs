@@ -28,7 +28,7 @@ namespace UnityEngine
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum KeyCode { None = 0, Escape = 27, Space = 32 }
+    public enum KeyCode { Escape = 27 }
 
     public struct Touch
     {
@@ -78,7 +78,6 @@ namespace UnityEngine
             if (Echo) Console.WriteLine(line);
         }
         public static void Log(object message) { Write("", message); }
-        public static void Log(object message, Object context) { Write("", message); }
         public static void LogWarning(object message) { Write("Warning: ", message); }
         public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
         public static void LogError(object message) { Write("Error: ", message); }
@@ -87,7 +86,7 @@ namespace UnityEngine
     }
 
     public enum RuntimePlatform { Android = 11 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -126,7 +125,6 @@ namespace UnityEngine
     {
         static int s_Level = 2;
         public static void SetQualityLevel(int index) { s_Level = index; }
-        public static int GetQualityLevel() { return s_Level; }
         internal static void Clear() { s_Level = 2; }
     }
 

@@ -81,7 +81,7 @@ namespace UnityEngine
         public Mesh mesh { get { if (m_Mesh == null) m_Mesh = new Mesh(); return m_Mesh; } }
     }
 
-    public enum MotionVectorGenerationMode { Camera, Object, ForceNoMotion }
+    public enum MotionVectorGenerationMode { Object, ForceNoMotion }
 
     public class Renderer : Component
     {
@@ -134,7 +134,6 @@ namespace UnityEngine
         // A played system runs for one second, then stops.
         float m_Time = -1f;
         public MainModule main { get { return new MainModule { m_System = this }; } }
-        public bool isPlaying { get { return m_Time >= 0; } }
         public void Play() { foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>()) p.m_Time = 0; }
         public void Stop() { foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true)) p.m_Time = -1; }
         internal override void OnEngineEnable() { if (playOnAwake) m_Time = 0; }
@@ -261,7 +260,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Rendering
 {
-    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
-    public enum LightProbeUsage { Off, BlendProbes, UseProxyVolume, CustomProvided }
-    public enum ReflectionProbeUsage { Off, BlendProbes, BlendProbesAndSkybox, Simple }
+    public enum ShadowCastingMode { Off, On }
+    public enum LightProbeUsage { Off, BlendProbes }
+    public enum ReflectionProbeUsage { Off, BlendProbes }
 }

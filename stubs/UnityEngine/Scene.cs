@@ -10,7 +10,6 @@ namespace UnityEngine
         internal bool m_Done, m_Loaded;
         public bool isDone { get { return m_Done; } }
         public float progress { get { return m_Done ? 1f : m_Loaded ? 0.9f : 0f; } }
-        public bool allowSceneActivation = true;
     }
 
     public class ResourceRequest : AsyncOperation
@@ -64,7 +63,6 @@ namespace UnityEngine.SceneManagement
             foreach (var p in s_Pending.ToArray())
             {
                 p.Item2.m_Loaded = true;
-                if (!p.Item2.allowSceneActivation) continue;
                 s_Pending.Remove(p);
                 Load(p.Item1);
                 p.Item2.m_Done = true;
