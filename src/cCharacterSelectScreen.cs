@@ -87,6 +87,8 @@ public class cCharacterSelectScreen : MonoBehaviour, IAwake, ITweakable
 		// Includes inactive children, so buttons that are hidden now are also locked during a
 		// transaction.
 		m_AllButtons = this.GetComponentsInChildren<Button>(true);
+
+		RegisterForTweakablesUpdate();
 	}
 
 

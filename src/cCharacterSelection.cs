@@ -1378,6 +1378,7 @@ public class cCharacterSelection : MonoBehaviour, IAwake
                 if(string.IsNullOrEmpty(tItem.m_SoomlaID))
                 {
                     tItem.m_PriceValue = tTweakables.GetBallPrice(tItem.m_DisplayName);
+                    tItem.m_DisplayPrice = tItem.m_PriceValue.ToString();
                 }
             }
 
@@ -1389,6 +1390,11 @@ public class cCharacterSelection : MonoBehaviour, IAwake
             {
                 tItem = m_SelectionItems[i];
                 tItem.m_PriceValue = tTweakables.GetBatPrice(tItem.m_DisplayName);
+                // Store-priced bats keep the store's price on their label.
+                if (string.IsNullOrEmpty(tItem.m_SoomlaID))
+                {
+                    tItem.m_DisplayPrice = tItem.m_PriceValue.ToString();
+                }
             }
 
             RefreshAllElements();

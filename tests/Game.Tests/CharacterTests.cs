@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Host;
 using Soomla.Store;
 using TMPro;
@@ -246,6 +248,36 @@ namespace Game.Tests
             game.RunUntil(() => !Screen.IsInTransaction(), 600);
             Assert.Equal(1, game.Coins);
             Assert.True(Save.IsBatOwned(3));
+        }
+
+        [Fact]
+        public void RemotePricesAreShownAsTheyAreCharged()
+        {
+            string remote = Path.Combine(m_DataPath, "remote-data");
+            Directory.CreateDirectory(remote);
+            File.WriteAllText(Path.Combine(remote, "tweakables.xml"), "<tweakables><ballPrice>60</ballPrice><batPrice>150</batPrice></tweakables>");
+            Environment.SetEnvironmentVariable("GAME_REMOTE_DATA_PATH", remote);
+            try
+            {
+                GameHost game = Enter(StartWithCoins(250));
+                int nCoins = game.Coins;
+                game.Click("Balls/Right");
+                for (int i = 0; i < 3; ++i)
+                {
+                    game.Click("Bats/Right");
+                }
+                game.Wait(1f);
+                Assert.Equal("60", Shown(Screen.m_BallSelection, "Price"));
+                Assert.Equal("150", Shown(Screen.m_BatSelection, "Price"));
+
+                Assert.True(game.Press(cButton.eButton.CHARACTER_SELECT_PURCHASE_BALL));
+                game.RunUntil(() => !Screen.IsInTransaction(), 600);
+                Assert.Equal(nCoins - 60, game.Coins);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("GAME_REMOTE_DATA_PATH", null);
+            }
         }
     }
 }
