@@ -220,7 +220,9 @@ namespace Host
             spin.m_ScaleCurve = B.Curve(0, 1, 0.5f, 1.25f, 1, 1);
             B.Set(coins, "m_CoinSpin", spin);
             Transform start = B.Ui("CoinStart", c, 0, 0).transform;
-            coins.m_CoinCollectAnim = Collectable("CoinCollect", c, start, coins.m_3DTargetObject, coins, null);
+            // The fly-in sits beside the page's content, not in it, so that a reward paid while the page is hidden
+            // (a free coins video) still flies to the counter and releases its coins.
+            coins.m_CoinCollectAnim = Collectable("CoinCollect", c.parent, start, coins.m_3DTargetObject, coins, null);
         }
 
         static void KeyMeter(Transform c)

@@ -143,16 +143,22 @@ namespace Game.Tests
             // As the disable-ads popup marks it when it first shows.
             PlayerPrefs.SetInt("prefs_disable_ads_popup_seen", 1);
             game.Wait(3.5f);
-            int coins = game.Coins;
-            Assert.True(game.Press(E.TITLE_SCREEN_FREE_COINS));
-            Assert.True(Ads.IsActive());
-            game.RunUntil(() => !Ads.IsActive(), 600);
-            game.Wait(1);
-
             int reward = Ads.GetRewardValueForLocation("FreeCoins");
             Assert.True(reward > 0);
-            Assert.Equal(coins + reward, game.Coins);
-            Assert.True(game.AtTitle());
+            for (int video = 0; video < 2; ++video)
+            {
+                int coins = game.Coins;
+                Press(game, E.TITLE_SCREEN_FREE_COINS);
+                Assert.True(Ads.IsActive());
+                game.RunUntil(() => !Ads.IsActive(), 600);
+                game.Wait(1);
+                Assert.Equal(coins + reward, game.Coins);
+                Assert.True(game.AtTitle());
+
+                // The counter on the title catches up once the coins have flown in.
+                game.Wait(3);
+                Assert.Equal(game.Coins.ToString(), game.PageText(cPage.ePage.COIN_SCREEN, "CoinsValue"));
+            }
         }
 
         [Fact]
