@@ -115,8 +115,9 @@ public class cAnalyticsManager : MonoBehaviour
         StoreEvents.OnUnexpectedStoreError -= onUnexpectedStoreError;
 
         // Writes this session's time into the stored total. Without it, play time from this
-        // session is lost.
-        EndSession();
+        // session is lost. A duplicate destroyed in Awake started no session, so it adds nothing.
+        if (m_Instance == this)
+            EndSession();
     }
 
     //various purchase events - these are both called, so needs to be done in the one event?

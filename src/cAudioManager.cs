@@ -788,6 +788,7 @@ public class cAudioManager : MonoBehaviour
 			}
 
 			m_CurrentMusicSource		= 1 - m_CurrentMusicSource;
+			musicSource					= m_MusicSource[ m_CurrentMusicSource ];
 			m_CurrentMusic				= music;
 			musicSource.clip			= m_Musiclips[ (int)music ];
 			musicSource.loop			= m_MusicClipInfo[ music ].looped;
@@ -811,6 +812,7 @@ public class cAudioManager : MonoBehaviour
 			if( m_bMusicEnabled )
 				musicSource.Play();
 			m_MusicSwitchState			= eMusicSwitchState.FADE_IN;
+			m_fMusicFadeTimer			= 0f;
 			m_fMusicFadeStartVolume		= 0f;
 			m_fMusicFadeEndVolume			= m_MusicClipInfo[ music ].volume;
 		}
@@ -862,6 +864,7 @@ public class cAudioManager : MonoBehaviour
 			}
 
 			m_CurrentMusicSource		= 1 - m_CurrentMusicSource;
+			musicSource					= m_MusicSource[ m_CurrentMusicSource ];
 			m_CurrentMusic				= music;
 			musicSource.clip			= m_Musiclips[ (int)music ];
 			musicSource.loop			= m_MusicClipInfo[ music ].looped;
@@ -885,6 +888,7 @@ public class cAudioManager : MonoBehaviour
 			if( m_bMusicEnabled )
 				musicSource.Play();
 			m_MusicSwitchState			= eMusicSwitchState.FADE_IN;
+			m_fMusicFadeTimer			= 0f;
 			m_fMusicFadeStartVolume		= 0f;
 			m_fMusicFadeEndVolume		= m_MusicClipInfo[ music ].volume;
 		}

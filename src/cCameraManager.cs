@@ -38,7 +38,8 @@ public class cCameraManager : MonoBehaviour
 	void Awake ()
 	{
 		cMasterManager.GetInstance().m_CameraManager = this;
-		m_Position = transform.position;
+		// The camera starts on the start anchor, so a shake before any glide shakes around it.
+		m_Position = m_CameraStartAnchor.position;
 
 		// Shake alternates between offset and rest once per tick; at speed 25 a tick lasts 0.04 s.
 		m_fCameraShakeTime = 1.0f / m_fCameraShakeSpeed;

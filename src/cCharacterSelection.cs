@@ -1006,7 +1006,7 @@ public class cCharacterSelection : MonoBehaviour, IAwake
                     else
                     {
                         tSelectionItem.m_Particles[i].Stop();
-                        tSelectionItem.m_Particles[i].gameObject.SetActive(true);
+                        tSelectionItem.m_Particles[i].gameObject.SetActive(false);
                     }
                 }
 

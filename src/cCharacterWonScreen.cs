@@ -26,7 +26,7 @@ public class cCharacterWonScreen : MonoBehaviour
     void OnEnable()
     {
         // Cleared on every enable so that a trigger only fires for an animator found by this
-        // enable's SetupCharacter call.
+        // enable's SetupCharacter call, which finds it again when the character is kept.
         m_Animator = null;
         m_fAnimPlayTimer = m_fAnimPlayDelay;
 
@@ -101,9 +101,10 @@ public class cCharacterWonScreen : MonoBehaviour
 
                     // Optimize renderers if not default
                     cGlobalData.OptimizeRenderer(setup.m_Renderer, true);
+
+                    m_Animator = setup.m_Animator;
                 }
 
-                m_Animator = setup.m_Animator;
                 // Any theme other than DEFAULT gets the special unlock trigger.
                 m_bSpecialAnimation = (item.m_Theme != cCollectionSetManager.eCollectionSet.DEFAULT);
             }
@@ -114,6 +115,15 @@ public class cCharacterWonScreen : MonoBehaviour
             }
 
             m_LastCharacterSoomlaID = item.m_SoomlaID;
+        }
+        else
+        {
+            // The same character stays, so this enable takes its animator again.
+            cCharacterSetup setup = m_CharacterHolder.GetComponentInChildren<cCharacterSetup>();
+            if (setup != null)
+            {
+                m_Animator = setup.m_Animator;
+            }
         }
     }
 }

@@ -143,9 +143,9 @@ public class cCoinSpin : MonoBehaviour
         if (m_fTimer > 0f)
         {
             m_fSpinAngle = 180f * m_nHalfSpinsPerPlay;
-            // 180 times n is a multiple of 180, so adding the current yaw mod 180 keeps the
-            // restarted spin's first frame near where the coin already faces.
-            m_fSpinAngle += transform.eulerAngles.y % 180f;
+            // With an even number of half spins 180 times n is a multiple of 360, so adding the
+            // current yaw keeps the restarted spin's first frame near where the coin already faces.
+            m_fSpinAngle += transform.eulerAngles.y % 360f;
             m_fScalePerc = m_fScaleApexTime; // Skip over the scale curve
             m_fTimer = m_fDuration;
         }

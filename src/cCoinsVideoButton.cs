@@ -77,7 +77,8 @@ public class cCoinsVideoButton : MonoBehaviour, ITweakable
 
         if (nRunsBetweenFreeCoins < m_nNumberOfRunesBetweenVideos) { return; }
 
-        if (!m_ButtonObject.activeInHierarchy)
+        // A button faded out while still enabled is not interactable, so it fades in again here.
+        if (!m_ButtonObject.activeInHierarchy || !m_ButtonComponent.interactable)
         {
             if (AdFrameworkManager.GetInstance().CanShowRewardedVideo(m_Location))
             {
@@ -91,8 +92,8 @@ public class cCoinsVideoButton : MonoBehaviour, ITweakable
             // Fade out and inactivate
             if (!AdFrameworkManager.GetInstance().CanShowRewardedVideo(m_Location))
             {
-                // The object stays active after this fade. Update only deactivates it once
-                // m_bActive is false.
+                // The object stays active after this fade, and it fades in again once a video
+                // can be shown. Update only deactivates it once m_bActive is false.
                 m_Animation.Play("Coins_Video_Button_Fade_Out");
                 m_ButtonComponent.interactable = false;
             }

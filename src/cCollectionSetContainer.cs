@@ -117,10 +117,10 @@ public class cCollectionSetContainer : MonoBehaviour, IAwake
 			cCharacterStyleLookup.cThemeVariables themeVariables = cMasterManager.GetInstance().m_CharacterManager.m_CharacterStyleLookup.GetThemeVariables( m_Set );
 			var cols = m_TextName.colorGradient;
 
-			// Once the stadium animation ends, the characters start fidgeting and the name text
-			// snaps to the final theme colours; effects get two more seconds before they are
-			// hidden.
-			if ( !m_StadiumUnlockAnimation.isPlaying ) {
+			// Once the stadium animation ends, or at once without one, the characters start
+			// fidgeting and the name text snaps to the final theme colours; effects get two more
+			// seconds before they are hidden.
+			if ( m_StadiumUnlockAnimation == null || !m_StadiumUnlockAnimation.isPlaying ) {
 				for ( int i = 0, iLen = m_CharacterAnimators.Length; i < iLen; ++i ) {
 					if ( m_CharacterAnimators[ i ] != null ) {
 						m_CharacterAnimators[ i ].enabled = true;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 
 using System.Xml;
@@ -146,7 +147,7 @@ public class cDifficultyManager : MonoBehaviour {
 				string[] arr = radii.Split ('|');
 				for (int a = 0, aa = arr.Length; a < aa; a++) 
 				{
-					m_HomerunRadiusSizes.Add (float.Parse (arr [a]));
+					m_HomerunRadiusSizes.Add (float.Parse (arr [a], CultureInfo.InvariantCulture));
 				}
 			}
 			string reticule_slowdown = remoteData.GetStringFromXml ("reticuleSlowdown", pNode, string.Empty);
@@ -160,7 +161,7 @@ public class cDifficultyManager : MonoBehaviour {
 				for (int i = 0, ii = arrSlowDown.Length; i < ii; i += 2) {
 					sReticuleTimescale newReticuleTimescale = new sReticuleTimescale ();
 					newReticuleTimescale.m_nLevel = int.Parse (arrSlowDown [i]);
-					float newTimescale = float.Parse (arrSlowDown [i + 1].ToString ());
+					float newTimescale = float.Parse (arrSlowDown [i + 1].ToString (), CultureInfo.InvariantCulture);
 					newReticuleTimescale.m_fTimescale = newTimescale;
 					m_TimescaleOnReticuleEnter.Add (newReticuleTimescale);
 				}
@@ -262,9 +263,9 @@ public class cDifficultyManager : MonoBehaviour {
 					}
 				
 					standardWave.m_PitchPatternType = (cPitchManager.ePitchPatternType)standardWaveType;
-					standardWave.m_fProjectileDelay = float.Parse (arrStandardWaveData [2]);
-					standardWave.m_fPostWaveDelay = float.Parse (arrStandardWaveData [3]);
-					standardWave.m_fTimeToTarget = float.Parse (arrStandardWaveData [4]);
+					standardWave.m_fProjectileDelay = float.Parse (arrStandardWaveData [2], CultureInfo.InvariantCulture);
+					standardWave.m_fPostWaveDelay = float.Parse (arrStandardWaveData [3], CultureInfo.InvariantCulture);
+					standardWave.m_fTimeToTarget = float.Parse (arrStandardWaveData [4], CultureInfo.InvariantCulture);
 					standardWave.m_nWeighting = int.Parse (arrStandardWaveData [5]);
 					standardWave.m_nIntroductionLevel = int.Parse (arrStandardWaveData [6]);
 					standardWave.m_nExitLevel = int.Parse (arrStandardWaveData[7]);
@@ -299,9 +300,9 @@ public class cDifficultyManager : MonoBehaviour {
 					}
 					
 					breakupWave.m_PitchPatternType = (cPitchManager.ePitchPatternType)breakupWaveType;
-					breakupWave.m_fProjectileDelay = float.Parse (arrBreakupWaveData [2]);
-					breakupWave.m_fPostWaveDelay = float.Parse (arrBreakupWaveData [3]);
-					breakupWave.m_fTimeToTarget = float.Parse (arrBreakupWaveData [4]);
+					breakupWave.m_fProjectileDelay = float.Parse (arrBreakupWaveData [2], CultureInfo.InvariantCulture);
+					breakupWave.m_fPostWaveDelay = float.Parse (arrBreakupWaveData [3], CultureInfo.InvariantCulture);
+					breakupWave.m_fTimeToTarget = float.Parse (arrBreakupWaveData [4], CultureInfo.InvariantCulture);
 					breakupWave.m_nWeighting = int.Parse (arrBreakupWaveData [5]);
 					breakupWave.m_nIntroductionLevel = int.Parse (arrBreakupWaveData [6]);
 					breakupWave.m_nExitLevel = int.Parse (arrBreakupWaveData[7]);

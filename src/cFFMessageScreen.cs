@@ -35,7 +35,7 @@ public class cFFMessageScreen : MonoBehaviour
             m_OneButtonLayout.SetActive(true);
             m_TwoButtonLayout.SetActive(false);
         }
-        else
+        else if (m_OneButtonLayout != null && m_TwoButtonLayout != null)
         {
             m_OneButtonLayout.SetActive(false);
             m_TwoButtonLayout.SetActive(true);

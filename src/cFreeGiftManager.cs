@@ -1,6 +1,7 @@
 using UnityEngine;
 using ElneRex.RemoteData;
 using System;
+using System.Globalization;
 using System.Text;
 
 public class cFreeGiftManager : MonoBehaviour
@@ -117,7 +118,7 @@ public class cFreeGiftManager : MonoBehaviour
 					// non-numeric parts throw from Parse.
 					if (splitData.Length == 3)
 					{
-						m_FreeGiftItems[i].m_Weighting = float.Parse( splitData[0] );
+						m_FreeGiftItems[i].m_Weighting = float.Parse( splitData[0], CultureInfo.InvariantCulture );
 						m_FreeGiftItems[i].m_AmountMin = int.Parse(splitData[1]);
 						m_FreeGiftItems[i].m_AmountMax = int.Parse(splitData[2]);
 					}

@@ -107,9 +107,9 @@ public class cFreeGiftRewardAnimation : MonoBehaviour
                 {
                     pReward = m_RewardPool[i];
 
-                    // A timer above the unpack time is still counting down its stagger delay; the
-                    // frame it drops into range plays the arrival sound once for that particle.
-                    if (pReward.m_fTimer > m_fUnpackTime)
+                    // A timer at or above the unpack time is still counting down its stagger delay;
+                    // the frame it drops into range plays the arrival sound once for that particle.
+                    if (pReward.m_fTimer >= m_fUnpackTime)
                     {
                         // Update the delay
                         pReward.m_fTimer = Mathf.Max(0, pReward.m_fTimer - Time.unscaledDeltaTime);
@@ -195,7 +195,7 @@ public class cFreeGiftRewardAnimation : MonoBehaviour
                         pActiveReward.m_fTimer = Mathf.Max(0, pActiveReward.m_fTimer - Time.unscaledDeltaTime);
 
                         // Get the normalized time
-                        fAlpha = 1.0f - (pActiveReward.m_fTimer / m_fUnpackTime);
+                        fAlpha = 1.0f - (pActiveReward.m_fTimer / m_fHomingTime);
 
                         // Check if done
                         if (fAlpha >= 1.0f)

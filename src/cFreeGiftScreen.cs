@@ -284,6 +284,7 @@ public class cFreeGiftScreen : MonoBehaviour
             {
                 // Give the item
                 cMasterManager.GetInstance().m_StoreManager.GiveItemForFree("currency_coins", m_NumItemsToGive, "Free gift prize (doubled)", false);
+                cMasterManager.GetInstance().m_FreeGiftManager.m_nLastRewardAmount *= 2;
 
                 // Reward display
                 m_CoinAnimationScr.Play(m_NumItemsToGive);
@@ -310,11 +311,7 @@ public class cFreeGiftScreen : MonoBehaviour
     // Player has interacted enough with the GIFT to show the reward
     public void OpeningAnimationCompleted()
     {
-        // Runs before the prize is granted, when the last reward amount still holds the zero set
-        // in OnEnable.
         m_State = eState.GET_PRIZE;
-
-        cMasterManager.GetInstance().m_FreeGiftManager.m_nLastRewardAmount *= 2;
     }
 
     public bool HasDoubleReward()

@@ -240,10 +240,8 @@ public class cJumbotronManager : MonoBehaviour
 
     public void SetState(eScreenState type)
     {
-        // The state is stored before the animation is played, so PlayStateAnim sees the new value
-        // in m_State.
-        m_State = type;
-
+        // The state is stored after the animation is played, so PlayStateAnim sees the previous
+        // state in m_State.
         switch ( type )
         {
             case eScreenState.BLANK:
@@ -252,8 +250,8 @@ public class cJumbotronManager : MonoBehaviour
                 break;
 
             case eScreenState.HOME_RUN:
-                break;
             case eScreenState.MISS:
+                PlayStateAnim( type );
                 break;
 
             case eScreenState.LEVEL_UP:
@@ -302,6 +300,8 @@ public class cJumbotronManager : MonoBehaviour
             PlayStateAnim(type);
             break;
         }
+
+        m_State = type;
 	}
 
     void PlayStateAnim( eScreenState type )

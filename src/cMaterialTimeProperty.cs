@@ -28,6 +28,12 @@ public class cMaterialTimeProperty : MonoBehaviour
 		SetupRendererMaterial();
 	}
 
+	void OnDestroy()
+	{
+		if(m_MaterialInstance)
+			Destroy(m_MaterialInstance);
+	}
+
 	void Update () 
 	{
 		if(m_MaterialInstance == null)
@@ -65,8 +71,9 @@ public class cMaterialTimeProperty : MonoBehaviour
 	}
 
 	/// <summary>
-	/// bForceChange destroys the current instance and takes a new renderer copy. Without it, an
-	/// existing instance, possibly the Image's, is assigned to the renderer.
+	/// bForceChange destroys the current instance and takes a new renderer copy, which the Image
+	/// then shares. Without it, an existing instance, possibly the Image's, is assigned to the
+	/// renderer.
 	/// </summary>
 	public void SetupRendererMaterial(bool bForceChange = false)
 	{
@@ -82,6 +89,9 @@ public class cMaterialTimeProperty : MonoBehaviour
 
 			// Renderer.material creates a per-renderer copy the first time it is accessed.
 			m_MaterialInstance = m_Renderer.material;
+
+			if(m_Image != null)
+				m_Image.material = m_MaterialInstance;
 		}
 		else if(m_MaterialInstance)
 		{

@@ -1337,16 +1337,19 @@ public class cPitchManager : MonoBehaviour, IReceiveInput {
         cProjectile oldBall = null;
         for (int i = 0; i < ballStackSize; ++i) {
             oldBall = newBallPrefabstack.Pop();
-            oldBall.Init(oldBall.m_ProjectileType, oldBall.m_ProjectileTransform.gameObject, transform, oldBall.m_fPitchPosition, oldBall.m_fPitchDistance);
+            Destroy(oldBall.m_ProjectileTransform.gameObject);
+            oldBall.Init(oldBall.m_ProjectileType, newBallPrefab, transform, oldBall.m_fPitchPosition, oldBall.m_fPitchDistance);
+            oldBall.m_ProjectileTransform.gameObject.SetActive(false);
             newStack.Push(oldBall);
         }
-        newBallPrefabstack = newStack;
+        m_ProjectileStacks[eProjectileTypes.BALL] = newStack;
 
         int activeProjectileCount = m_ActiveProjectiles.Count;
         for (int i = 0; i < activeProjectileCount; ++i) {
             oldBall = m_ActiveProjectiles[i];
             if (oldBall.m_ProjectileType == eProjectileTypes.BALL) {
-                oldBall.Init(oldBall.m_ProjectileType, oldBall.m_ProjectileTransform.gameObject, transform, oldBall.m_fPitchPosition, oldBall.m_fPitchDistance);
+                Destroy(oldBall.m_ProjectileTransform.gameObject);
+                oldBall.Init(oldBall.m_ProjectileType, newBallPrefab, transform, oldBall.m_fPitchPosition, oldBall.m_fPitchDistance);
             }      
         }
     }

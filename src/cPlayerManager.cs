@@ -154,7 +154,7 @@ public class cPlayerManager : MonoBehaviour
         characterTransform.localPosition = Vector3.zero;
         characterTransform.localScale    = new Vector3( 1.0f, 1.0f, 1.0f );
         // Parents under the first child of this object, so that child must exist.
-        characterTransform.localEulerAngles = new Vector3( 1.0f, 1.0f, 1.0f );
+        characterTransform.localEulerAngles = new Vector3( 0.0f, 0.0f, 0.0f );
 
         cCharacterSetup characterSetup  = m_CharacterInstance.GetComponent<cCharacterSetup>();
         m_Animator                      = characterSetup.m_Animator;

@@ -18,7 +18,6 @@ public class cSharedMaterialTimeProperty : MonoBehaviour
 
 		[HideInInspector]
 		public int m_PropertyNameID;
-		[HideInInspector]
 		public Material m_SharedMaterial = null;
 	}
 

@@ -349,9 +349,8 @@ public class RalsaTro_AndroidJava
         try
         {
             var packageInfo = packageManager.Call<AndroidJavaObject>("getPackageInfo", packageName, flags);
-            // The providers array can be null when no providers are declared. That case is not
-            // caught by the AndroidJavaException handler.
-            foreach (var provider in packageInfo.Get<AndroidJavaObject[]>("providers"))
+            // The providers array is null when no providers are declared; then none is found.
+            foreach (var provider in packageInfo.Get<AndroidJavaObject[]>("providers") ?? new AndroidJavaObject[0])
             {
                 string name = provider.Get<string>("name");
                 if (name == "android.support.v4.content.FileProvider")

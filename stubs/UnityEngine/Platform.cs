@@ -71,6 +71,8 @@ namespace UnityEngine
     {
         public static List<string> Lines = new List<string>();
         public static bool Echo;
+        // The game runs as a release (store) build, not a development build.
+        public static bool isDebugBuild { get { return false; } }
         static void Write(string kind, object message)
         {
             string line = kind + (message == null ? "Null" : message.ToString());
@@ -85,7 +87,7 @@ namespace UnityEngine
         public static void LogException(Exception e) { Write("Exception: ", e); }
     }
 
-    public enum RuntimePlatform { Android = 11 }
+    public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
     public enum NetworkReachability { ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application

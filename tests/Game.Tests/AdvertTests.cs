@@ -159,6 +159,21 @@ namespace Game.Tests
                 game.Wait(3);
                 Assert.Equal(game.Coins.ToString(), game.PageText(cPage.ePage.COIN_SCREEN, "CoinsValue"));
             }
+
+            // While no video can be shown (another advert plays) the button fades out, and it comes back once one can.
+            UnityEngine.UI.Button button = GameHost.Master.m_GameManager.m_FreeCoinsVideoAdsButton.GetComponentInChildren<UnityEngine.UI.Button>(true);
+            game.RunUntil(() =>
+            {
+                if (!Ads.IsActive())
+                {
+                    Ads.ShowInterstitial("FreeCoins");
+                }
+                return !button.interactable;
+            }, 60 * 150);
+            Assert.False(button.interactable);
+            game.RunUntil(() => !Ads.IsActive(), 600);
+            game.Wait(4);
+            Assert.NotNull(game.FindPressable(E.TITLE_SCREEN_FREE_COINS));
         }
 
         [Fact]

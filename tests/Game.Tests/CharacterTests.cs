@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Host;
 using Soomla.Store;
 using TMPro;
@@ -142,6 +143,10 @@ namespace Game.Tests
             Assert.True(game.Press(cButton.eButton.CHARACTER_SELECT_LEAVE_ACCEPT));
             Assert.True(game.RunUntil(game.AtTitle, 600) < 600);
             Assert.Equal("character_baltimore(Clone) #Karat(Clone)", Batter());
+            // The pooled balls are the new ball now, still pooled, and the old ones are gone.
+            Transform[] pooled = GameHost.Master.m_PitchManager.GetComponentsInChildren<SphereCollider>(true).Select(c => c.transform).ToArray();
+            Assert.Equal(3, pooled.Count(t => t.name == "#Softball(Clone)" && !t.gameObject.activeSelf));
+            Assert.DoesNotContain(pooled, t => t.name.StartsWith("#Baseball"));
             Assert.True(GameHost.Master.m_GameManager.m_bCoinDoubler);
             Assert.True(game.Press(cButton.eButton.TITLE_SCREEN_PLAY));
             game.RunUntil(() => GameHost.Master.m_PitchManager.GetComponentsInChildren<SphereCollider>(false).Length > 0, 600);

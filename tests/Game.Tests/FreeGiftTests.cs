@@ -117,12 +117,14 @@ namespace Game.Tests
             int nCoins = game.Coins;
             OpenGift(game);
             int nGiven = game.Coins - nCoins;
+            Assert.Equal(nGiven, Gifts.m_nLastRewardAmount);
 
             Assert.True(game.Press(cButton.eButton.FREE_GIFT_DOUBLE_REWARD));
             Assert.True(game.IsPageVisible(cPage.ePage.VIDEO_LOADING_SCREEN));
             game.RunUntil(() => game.FindPressable(cButton.eButton.FREE_GIFT_LEAVE) != null, 60 * 15);
             game.RunUntil(() => game.PageText(cPage.ePage.COIN_SCREEN, "CoinsValue") == game.Coins.ToString(), 60 * 5);
             Assert.Equal(nCoins + 2 * nGiven, game.Coins);
+            Assert.Equal(2 * nGiven, Gifts.m_nLastRewardAmount);
             Assert.Equal(game.Coins.ToString(), game.PageText(cPage.ePage.COIN_SCREEN, "CoinsValue"));
             Assert.Null(game.FindPressable(cButton.eButton.FREE_GIFT_DOUBLE_REWARD));
 

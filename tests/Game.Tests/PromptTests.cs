@@ -134,10 +134,22 @@ namespace Game.Tests
         [Fact]
         public void RemoteTweakablesOverrideTheDefaults()
         {
-            Remote("tweakables.xml", "<tweakables><batPrice>250</batPrice><homerunReticuleSizes>0.3|0.45</homerunReticuleSizes>"
-                + "<waveMinQuantities>1|2|20|6</waveMinQuantities><freeGiftInterval_0>120</freeGiftInterval_0><freeGiftItem_0>2|10|20</freeGiftItem_0></tweakables>");
-            Start();
+            Remote("tweakables.xml", "<tweakables><batPrice>250</batPrice><homerunReticuleSizes>0.3|0.45</homerunReticuleSizes><reticuleSlowdown>1|0.5</reticuleSlowdown>"
+                + "<waveMinQuantities>1|2|20|6</waveMinQuantities><freeGiftInterval_0>120</freeGiftInterval_0><freeGiftItem_0>2.5|10|20</freeGiftItem_0></tweakables>");
+            // A device whose locale writes numbers with a decimal comma.
+            System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("es-ES");
+            try
+            {
+                Start();
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
             cMasterManager m = GameHost.Master;
+            Assert.Equal(0.5f, m.m_DifficultyManager.m_TimescaleOnReticuleEnter[0].m_fTimescale);
+            Assert.Equal(2.5f, m.m_FreeGiftManager.m_FreeGiftItems[0].m_Weighting);
             Assert.Equal(250, m.m_TweakablesManager.m_BatPrice);
             Assert.Equal(100, m.m_TweakablesManager.m_BallPrice);   // not in the data
             Assert.Equal(new[] { 0.3f, 0.45f }, m.m_DifficultyManager.m_HomerunRadiusSizes);
@@ -154,6 +166,9 @@ namespace Game.Tests
             File.Copy(Path.Combine(AppContext.BaseDirectory, "RemoteData", "ads.json"), Path.Combine(m_Remote, "ads.json"));
             GameHost game = StartPastTutorial();
             Assert.True(Logged("Analytics LogEvent: FTUE {Stage = FINISHED_LOADING"));
+            // A second manager, as when a scene holding one loads again, is destroyed and adds no play time.
+            new GameObject("AnalyticsManager").AddComponent<cAnalyticsManager>();
+            Assert.InRange(long.Parse(PlayerPrefs.GetString("PLAY_TIME", "0")), 0, 60);
 
             Assert.True(game.Press(E.FREE_GIFT_ENTER));
             for (int i = 0; i < 20 && game.FindPressable(E.FREE_GIFT_DOUBLE_REWARD) == null; ++i)

@@ -13,14 +13,19 @@ namespace ElneRex.UI
 
 		private void Awake()
 		{
-			// Any set flag turns the object off regardless of the current platform. m_DisableOniOS
-			// is never read here.
-			if (m_DisableOnAndroid)
+			// A platform flag turns the object off only on that platform, and the store build flag
+			// only in a release build.
+			if (m_DisableOnAndroid && Application.platform == RuntimePlatform.Android)
 			{
 				gameObject.SetActive(false);
 			}
 
-			if (m_DisableOnStoreBuild)
+			if (m_DisableOniOS && Application.platform == RuntimePlatform.IPhonePlayer)
+			{
+				gameObject.SetActive(false);
+			}
+
+			if (m_DisableOnStoreBuild && !Debug.isDebugBuild)
 			{
 				gameObject.SetActive(false);
 			}
