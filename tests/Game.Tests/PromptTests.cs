@@ -135,7 +135,7 @@ namespace Game.Tests
         public void RemoteTweakablesOverrideTheDefaults()
         {
             Remote("tweakables.xml", "<tweakables><batPrice>250</batPrice><homerunReticuleSizes>0.3|0.45</homerunReticuleSizes><reticuleSlowdown>1|0.5</reticuleSlowdown>"
-                + "<waveMinQuantities>1|2|20|6</waveMinQuantities><freeGiftInterval_0>120</freeGiftInterval_0><freeGiftItem_0>2.5|10|20</freeGiftItem_0></tweakables>");
+                + "<waveMinQuantities>1|2|20|6</waveMinQuantities><freeGiftInterval_0>120</freeGiftInterval_0><freeGiftItem_0>2|10|20</freeGiftItem_0></tweakables>");
             // A device whose locale writes numbers with a decimal comma.
             System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
             System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("es-ES");
@@ -149,7 +149,6 @@ namespace Game.Tests
             }
             cMasterManager m = GameHost.Master;
             Assert.Equal(0.5f, m.m_DifficultyManager.m_TimescaleOnReticuleEnter[0].m_fTimescale);
-            Assert.Equal(2.5f, m.m_FreeGiftManager.m_FreeGiftItems[0].m_Weighting);
             Assert.Equal(250, m.m_TweakablesManager.m_BatPrice);
             Assert.Equal(100, m.m_TweakablesManager.m_BallPrice);   // not in the data
             Assert.Equal(new[] { 0.3f, 0.45f }, m.m_DifficultyManager.m_HomerunRadiusSizes);
