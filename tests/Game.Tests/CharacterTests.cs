@@ -151,6 +151,8 @@ namespace Game.Tests
             Assert.True(game.Press(cButton.eButton.TITLE_SCREEN_PLAY));
             game.RunUntil(() => GameHost.Master.m_PitchManager.GetComponentsInChildren<SphereCollider>(false).Length > 0, 600);
             Assert.Equal("#Softball(Clone)", GameHost.Master.m_PitchManager.GetComponentsInChildren<SphereCollider>(false)[0].name);
+            // The pitch is taken from the pool.
+            Assert.Equal(3, GameHost.Master.m_PitchManager.GetComponentsInChildren<SphereCollider>(true).Count(c => c.name == "#Softball(Clone)"));
 
             Start();
             AssertOwnsAndWears("character_baltimore");
