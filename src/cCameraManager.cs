@@ -146,7 +146,7 @@ public class cCameraManager : MonoBehaviour
 		}
 	}
 
-	public void ZoomByLifesLeft(int livesLeft, bool watchedAd = false)
+	public void ZoomByLivesLeft(int livesLeft, bool watchedAd = false)
 	{
 		if( livesLeft >= 3 )
 		{

@@ -289,7 +289,7 @@ public class cCollectionSetManager : MonoBehaviour
 	/// <summary>
 	/// An out-of-range saved bat falls back to the first bat.
 	/// </summary>
-	public GameObject GetEquipeedBatPrefab()
+	public GameObject GetEquippedBatPrefab()
 	{
 		int nBat = cMasterManager.GetInstance().m_SaveDataPlayer.GetSaveData().GetEquippedBat();
 		if ( nBat < 0 || nBat >= m_Bats.Length ) {
@@ -298,7 +298,7 @@ public class cCollectionSetManager : MonoBehaviour
 		return m_Bats[ nBat ].m_Prefab;
 	}
 
-	public GameObject GetEquipeedBallPrefab()
+	public GameObject GetEquippedBallPrefab()
 	{
 		int nBall = cMasterManager.GetInstance().m_SaveDataPlayer.GetSaveData().GetEquippedBall();
 		if ( nBall < 0 || nBall >= m_Balls.Length ) {

@@ -210,7 +210,7 @@ public class cFreeGiftManager : MonoBehaviour
 			lastIndexGiven = m_FreeGiftTimeIntervals.Length - 1;
 
 		//this is the total number of free gifts ever recieved, not important for the current state but it is good to capture for year stats!
-		cMasterManager.GetInstance().m_SaveDataPlayer.GetSaveData().IncreaseFreeGiftRecieved();
+		cMasterManager.GetInstance().m_SaveDataPlayer.GetSaveData().IncreaseFreeGiftReceived();
 
 		cMasterManager.GetInstance().m_SaveDataPlayer.GetSaveData().SetLastFreeGiftData(lastIndexGiven);
 		// Re-reading save data after the write resets m_TimeRemaining for the new interval.
@@ -226,7 +226,7 @@ public class cFreeGiftManager : MonoBehaviour
 		int lastGivenTimeStamp = -1;
 		cMasterManager.GetInstance().m_SaveDataPlayer.GetSaveData().GetLastFreeGiftData(out giftNumber, out lastGivenTimeStamp, out lastIndexGiven);
 
-		int freeGiftCount = cMasterManager.GetInstance().m_SaveDataPlayer.GetSaveData().GetFreeGiftRecievedCount();
+		int freeGiftCount = cMasterManager.GetInstance().m_SaveDataPlayer.GetSaveData().GetFreeGiftReceivedCount();
 
 		int indexToGive = 0;
 

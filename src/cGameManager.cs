@@ -596,7 +596,7 @@ public class cGameManager : MonoBehaviour, ITweakable {
         m_RunData.ContinueForAds();
 
         //set the camera zoom to where the player just started from
-        cMasterManager.GetInstance().m_CameraManager.ZoomByLifesLeft(m_RunData.m_nLives, true);
+        cMasterManager.GetInstance().m_CameraManager.ZoomByLivesLeft(m_RunData.m_nLives, true);
 
         //start the strikes with countdown
         cMasterManager.GetInstance().m_JumbotronManager.StartCountdown();

@@ -96,7 +96,7 @@ public class cLockerDealingAnimation : MonoBehaviour {
 		// The manager is told once, when every card has finished, and the component then switches
 		// itself off.
 		if ( doneCount >= m_nCount ) {
-			m_LockerManager.OnCardsDelt();
+			m_LockerManager.OnCardsDealt();
 			enabled = false;
 		}
 	}

@@ -708,7 +708,7 @@ public class cLockerManager : MonoBehaviour
         }
     }
 
-    public void OnCardsDelt()
+    public void OnCardsDealt()
     {
         StartState(eState.FACE_UP);
     }

@@ -423,7 +423,7 @@ public class cPitchManager : MonoBehaviour, IReceiveInput {
             eProjectileTypes projectileType = m_ProjectilePrefabsList[i].m_ProjectileType;
             if (projectileType == eProjectileTypes.BALL) {
                 sProjectilePrefab prefab = m_ProjectilePrefabsList[i];
-                prefab.m_Prefab = cMasterManager.GetInstance().m_CollectionSetManager.GetEquipeedBallPrefab();
+                prefab.m_Prefab = cMasterManager.GetInstance().m_CollectionSetManager.GetEquippedBallPrefab();
                 m_ProjectilePrefabsList[i] = prefab;
             }
             m_ProjectilePrefabsDictionary.Add(projectileType, m_ProjectilePrefabsList[i].m_Prefab);
@@ -753,7 +753,7 @@ public class cPitchManager : MonoBehaviour, IReceiveInput {
                 if (m_fOnFireTimer <= 0) {
                     m_fOnFireTimer = 0;
                     m_bOnFire = false;
-                    cMasterManager.GetInstance().m_GameManager.m_GameEffectsScreen.EnableFiresteaksEffect(false);
+                    cMasterManager.GetInstance().m_GameManager.m_GameEffectsScreen.EnableFirestreaksEffect(false);
                     cMasterManager.GetInstance().m_PlayerManager.SetOnFire(false);
                     m_nConsecutiveHomerunsHit = 0;
                     m_HitBox.SetRadius(m_nConsecutiveBallsHit, m_nConsecutiveHomerunsHit);
@@ -1189,7 +1189,7 @@ public class cPitchManager : MonoBehaviour, IReceiveInput {
                             // no normal pitches stay in the air.
                             RemoveAllTrackedProjectiles();
 
-                            cMasterManager.GetInstance().m_GameManager.m_GameEffectsScreen.EnableFiresteaksEffect();
+                            cMasterManager.GetInstance().m_GameManager.m_GameEffectsScreen.EnableFirestreaksEffect();
                             m_JumbotronManager.SetState(cJumbotronManager.eScreenState.ON_FIRE);
                             m_fOnFireTimer = cMasterManager.GetInstance().m_DifficultyManager.m_fOnFireDuration;
 
@@ -1302,7 +1302,7 @@ public class cPitchManager : MonoBehaviour, IReceiveInput {
                 if (cMasterManager.GetInstance().m_PlayerManager.GetIsOnFire() || cMasterManager.GetInstance().m_PlayerManager.IsNearlyOnFire()) {
                     cMasterManager.GetInstance().m_PlayerManager.SetOnFire(false);
                 }
-                m_CameraManager.ZoomByLifesLeft(m_RunData.m_nLives);
+                m_CameraManager.ZoomByLivesLeft(m_RunData.m_nLives);
                 // A strike adds extra delay before the next pitch.
                 m_fWaveProjectileDelayTimer += m_fStrikeProjectileDelay;
                 cAudioManager.GetInstance().TryPlaySound(cAudioManager.eSound.BALL_STRIKE, null, true, true);
@@ -1328,7 +1328,7 @@ public class cPitchManager : MonoBehaviour, IReceiveInput {
     /* ---------------------- */
 
     public void UpdateBallModel() {
-        GameObject newBallPrefab = cMasterManager.GetInstance().m_CollectionSetManager.GetEquipeedBallPrefab();
+        GameObject newBallPrefab = cMasterManager.GetInstance().m_CollectionSetManager.GetEquippedBallPrefab();
         m_ProjectilePrefabsDictionary[eProjectileTypes.BALL] = newBallPrefab;
 
         Stack<cProjectile> newBallPrefabstack = m_ProjectileStacks[eProjectileTypes.BALL];

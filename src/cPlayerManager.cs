@@ -214,7 +214,7 @@ public class cPlayerManager : MonoBehaviour
         Destroy( m_BatInstance );
 
         // create new bat model
-        m_BatInstance = Instantiate( cMasterManager.GetInstance().m_CollectionSetManager.GetEquipeedBatPrefab() );
+        m_BatInstance = Instantiate( cMasterManager.GetInstance().m_CollectionSetManager.GetEquippedBatPrefab() );
         Transform batTransform   = m_BatInstance.transform;
         batTransform.SetParent( m_BatHolder );
         batTransform.localPosition = new Vector3( 0.0f, 0.0f, 0.0f );

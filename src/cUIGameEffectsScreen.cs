@@ -54,7 +54,7 @@ public class cUIGameEffectsScreen : MonoBehaviour, IAwake
 		}
 		m_fCrackTimer = 0f;
 		HideCracks();
-		EnableFiresteaksEffect( false );
+		EnableFirestreaksEffect( false );
 	}
 
 	private void Update()
@@ -172,7 +172,7 @@ public class cUIGameEffectsScreen : MonoBehaviour, IAwake
 	}
 
 	//	Fire streaks
-	public void EnableFiresteaksEffect( bool bEnable = true )
+	public void EnableFirestreaksEffect( bool bEnable = true )
 	{
 		if ( m_FireStreaks != null ) {
 			m_FireStreaks.SetActive( bEnable );

@@ -128,7 +128,7 @@ namespace Game.Tests
             Assert.Equal(game.Coins.ToString(), game.PageText(cPage.ePage.COIN_SCREEN, "CoinsValue"));
             Assert.Null(game.FindPressable(cButton.eButton.FREE_GIFT_DOUBLE_REWARD));
 
-            Assert.Equal(1, GameHost.Master.m_SaveDataPlayer.GetSaveData().GetFreeGiftRecievedCount());
+            Assert.Equal(1, GameHost.Master.m_SaveDataPlayer.GetSaveData().GetFreeGiftReceivedCount());
             Assert.InRange(Gifts.GetTimeTillNextFreeGift(true), 1, Gifts.m_FreeGiftTimeIntervals[0]);
         }
 

@@ -132,16 +132,16 @@ namespace Game.Tests
         {
             GameHost game = Start();
             cCameraManager camera = GameHost.Master.m_CameraManager;
-            camera.ZoomByLifesLeft(3);
+            camera.ZoomByLivesLeft(3);
             game.Wait(0.6f);
             AssertCameraAt(camera.m_CameraFarAnchor);
-            camera.ZoomByLifesLeft(2);
+            camera.ZoomByLivesLeft(2);
             game.Wait(0.6f);
             AssertCameraAt(camera.m_CameraMidAnchor);
-            camera.ZoomByLifesLeft(1);
+            camera.ZoomByLivesLeft(1);
             game.Wait(0.6f);
             AssertCameraAt(camera.m_CameraDefaultAnchor);
-            camera.ZoomByLifesLeft(1, true);
+            camera.ZoomByLivesLeft(1, true);
             game.Wait(0.6f);
             AssertCameraAt(camera.m_CameraMidAnchor);
         }

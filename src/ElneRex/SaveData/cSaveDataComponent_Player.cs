@@ -264,7 +264,7 @@ public class cSaveDataComponent_Player : cSaveDataComponent
 			Changed();
 		}
 
-		public void IncreaseFreeGiftRecieved()
+		public void IncreaseFreeGiftReceived()
 		{
 			++m_nFreeGiftsReceived;
 			Changed();
@@ -273,7 +273,7 @@ public class cSaveDataComponent_Player : cSaveDataComponent
 		/// <summary>
 		/// How many free gifts were ever received.
 		/// </summary>
-		public int GetFreeGiftRecievedCount()
+		public int GetFreeGiftReceivedCount()
 		{
 			return m_nFreeGiftsReceived;
 		}
