@@ -90,7 +90,7 @@ public class cAnalyticsManager : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        cNativeSocialManager.OnFirstEverAuthenticatedSuccess += LogInfirstTimeNativeService;
+        cNativeSocialManager.OnFirstEverAuthenticatedSuccess += LogInFirstTimeNativeService;
 
         //various store events
         StoreEvents.OnMarketPurchase += onMarketPurchase;
@@ -104,7 +104,7 @@ public class cAnalyticsManager : MonoBehaviour
 
     void OnDestroy()
     {
-        cNativeSocialManager.OnFirstEverAuthenticatedSuccess -= LogInfirstTimeNativeService;
+        cNativeSocialManager.OnFirstEverAuthenticatedSuccess -= LogInFirstTimeNativeService;
 
         StoreEvents.OnMarketPurchase -= onMarketPurchase;
         StoreEvents.OnItemPurchased -= onItemPurchased;
@@ -171,7 +171,7 @@ public class cAnalyticsManager : MonoBehaviour
             amount = ((VirtualCurrencyPack)pvi).CurrencyAmount;
 
             // Currency bought in the market also counts toward the received-currency totals.
-            RecievedCurrency(currencyName, amount, "In-App Purchase");
+            ReceivedCurrency(currencyName, amount, "In-App Purchase");
         }
 
         //id and category
@@ -239,7 +239,7 @@ public class cAnalyticsManager : MonoBehaviour
         }
     }
 
-    void RecievedCurrency(string currencyId, int amount, string why)
+    void ReceivedCurrency(string currencyId, int amount, string why)
     {
         //IG currency
         string eventName = "Recieved IGC - " + currencyId;
@@ -262,7 +262,7 @@ public class cAnalyticsManager : MonoBehaviour
                 amount,
                 "Type", why);
 
-        RecievedCurrency(currencyId, amount, why);
+        ReceivedCurrency(currencyId, amount, why);
     }
 
     void onItemPurchased(PurchasableVirtualItem pvi, string payload)
@@ -310,7 +310,7 @@ public class cAnalyticsManager : MonoBehaviour
         OnLogInSocialFirstTime("Facebook");
     }
 
-    private void LogInfirstTimeNativeService()
+    private void LogInFirstTimeNativeService()
     {
         OnLogInSocialFirstTime(cNativeSocial.Agent.SocialName);
     }
@@ -487,11 +487,11 @@ public class cAnalyticsManager : MonoBehaviour
             PlayerPrefs.SetInt(PREFS_FIRST_TIME_REMOVE_ADS, 1);
             PlayerPrefs.Save();
 
-            string name = GetTimePlayedCategory();
+            string timeName = GetTimePlayedCategory();
             LogEvent("Ads Popup",
                     "Choice", choice.ToString(),
-                    sb.ToString(), name,
-                    "First Time", name);
+                    sb.ToString(), timeName,
+                    "First Time", timeName);
         }
         else
         {

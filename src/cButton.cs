@@ -211,11 +211,11 @@ public class cButton : MonoBehaviour, IUIBackButtonListener
 				cAudioManager.GetInstance().TryPlaySound(cAudioManager.eSound.GAME_START, null);
 
 				//Check if the player has enough keys to open a locker now
-				int nCK = cMasterManager.GetInstance().m_StoreManager.GetItemBalance("currency_locker_keys");
-				int nMCK = cMasterManager.GetInstance().m_TweakablesManager.m_nMaxStarCount;
+				int nKeyCount = cMasterManager.GetInstance().m_StoreManager.GetItemBalance("currency_locker_keys");
+				int nMaxKeys = cMasterManager.GetInstance().m_TweakablesManager.m_nMaxStarCount;
 				// With enough keys the locker screen takes priority, and the retry and ad flow
 				// below is skipped.
-				if (nCK >= nMCK)
+				if (nKeyCount >= nMaxKeys)
 				{
 					cMasterManager.GetInstance().m_UIManager.HidePage(cPage.ePage.COIN_SCREEN);
 					cMasterManager.GetInstance().m_UIManager.ShowPage(cPage.ePage.LOCKER_SCREEN);

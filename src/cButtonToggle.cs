@@ -33,15 +33,15 @@ public class cButtonToggle : MonoBehaviour
 		{
 			case(cButton.eButton.TOGGLE_MUSIC):
 				// The saved flag means audio is disabled, so "on" here shows the disabled state.
-				bool bMusic = cMasterManager.GetInstance().m_SaveDataPlayer.GetSaveData().GetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_HAS_DISBLED_AUDIO);
-				m_ToggleOnSprite.SetActive(bMusic); //- "isMusicOff" is the setting for the off screen, so toggle on must be when music is off.
-				m_ToggleOffSprite.SetActive(!bMusic);
+				bool bMusicDisabled = cMasterManager.GetInstance().m_SaveDataPlayer.GetSaveData().GetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_HAS_DISBLED_AUDIO);
+				m_ToggleOnSprite.SetActive(bMusicDisabled); //- "isMusicOff" is the setting for the off screen, so toggle on must be when music is off.
+				m_ToggleOffSprite.SetActive(!bMusicDisabled);
 				break;
 
 			case(cButton.eButton.TOGGLE_SFX):
-				bool bSFX = cMasterManager.GetInstance().m_SaveDataPlayer.GetSaveData().GetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_HAS_DISBLED_SFX);
-				m_ToggleOnSprite.SetActive(bSFX);
-				m_ToggleOffSprite.SetActive(!bSFX);
+				bool bSFXDisabled = cMasterManager.GetInstance().m_SaveDataPlayer.GetSaveData().GetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_HAS_DISBLED_SFX);
+				m_ToggleOnSprite.SetActive(bSFXDisabled);
+				m_ToggleOffSprite.SetActive(!bSFXDisabled);
 				break;
 		}
 	}

@@ -21,7 +21,7 @@ public class cCharacterManager : MonoBehaviour
 	private	string						m_LastAwardedCharacterID = string.Empty;
 	private	cShuffleBag<int>			m_RandomLockedCharacter = new cShuffleBag<int>();
 	private	List<string>				m_CharactersToRefresh = new List<string>();
-	private	bool						m_BlockInsterstitalOnClose = false;
+	private	bool						m_BlockInterstitialOnClose = false;
 
 	private	Dictionary<string, int>		m_SoomlaIDToIndex = new Dictionary<string, int>();
 	private	Dictionary<int, string>		m_IndexToSoomlaID = new Dictionary<int, string>();
@@ -185,8 +185,8 @@ public class cCharacterManager : MonoBehaviour
 			//----------------------
 			// Mark this character as unlocked
 			//----------------------
-			int num = m_Characters.Length;
-			for(int i = 0; i < num; i ++)
+			int numCharacters = m_Characters.Length;
+			for(int i = 0; i < numCharacters; i ++)
 			{
 				if(string.Compare(SoomlaID, m_Characters[i].m_SoomlaID) == 0)
 				{
@@ -254,8 +254,8 @@ public class cCharacterManager : MonoBehaviour
 			return;
 		}
 		
-		int num = m_Characters.Length;
-		for(int i = 0; i < num; i ++)
+		int numCharacters = m_Characters.Length;
+		for(int i = 0; i < numCharacters; i ++)
 		{
 			if(string.Compare(result, m_Characters[i].m_SoomlaID) == 0)
 			{
@@ -307,15 +307,15 @@ public class cCharacterManager : MonoBehaviour
 	
 	public cCharacterItem GetRandomCharacter()
 	{
-		int num = m_Characters.Length;
-		if(num == 1)
+		int numCharacters = m_Characters.Length;
+		if(numCharacters == 1)
 		{
 			return m_Characters[0];
 		}
 		
 		// Upper bound is exclusive, so index 0 is never picked when there is more than one
 		// character.
-		int index = Random.Range(1, num);
+		int index = Random.Range(1, numCharacters);
 		return( m_Characters[index] );
 	}
 	
@@ -323,13 +323,13 @@ public class cCharacterManager : MonoBehaviour
 	{
 		const int maximumNumberOfTriesToAvoidDuplicates = 8;
 		
-		int num = m_Characters.Length;
+		int numCharacters = m_Characters.Length;
 		int index = -1;
 
 		// Eight random tries first; repeats of the starter or the excluded item just burn a try.
 		for (int t = 0; t < maximumNumberOfTriesToAvoidDuplicates; t++)
 		{
-			index = Random.Range(0, num);
+			index = Random.Range(0, numCharacters);
 
 			if (index != m_StarterCharacterIndex)    // the starter character is always prop number 1
 			{
@@ -347,13 +347,13 @@ public class cCharacterManager : MonoBehaviour
 		// index away if we can
 
 		int searchIndex = 0;
-		index = Random.Range(0, num);
+		index = Random.Range(0, numCharacters);
 
 		// Linear scan from a random start so every index is checked once; returns index 0 only if
 		// all are starter or excluded.
-		for (int t = 0; t < num; t++)
+		for (int t = 0; t < numCharacters; t++)
 		{
-			searchIndex = (index + t) % num;
+			searchIndex = (index + t) % numCharacters;
 
 			if (searchIndex != m_StarterCharacterIndex) 
 			{
@@ -481,8 +481,8 @@ public class cCharacterManager : MonoBehaviour
 			return( null );
 		}
 
-		int num = m_Characters.Length;
-		for(int i = 0; i < num; i ++)
+		int numCharacters = m_Characters.Length;
+		for(int i = 0; i < numCharacters; i ++)
 		{
 			if(string.Compare(m_Characters[i].m_SoomlaID, m_LastAwardedCharacterID) == 0)
 			{
@@ -533,7 +533,7 @@ public class cCharacterManager : MonoBehaviour
 			if( cMasterManager.GetInstance().m_UIManager.IsPageActive( cPage.ePage.CHARACTER_SELECT_SCREEN ) == true )
 			{
 				// we do NOT want to try and show an advert on exit of the character screen
-				m_BlockInsterstitalOnClose = true;
+				m_BlockInterstitialOnClose = true;
 
 				cMasterManager.GetInstance().m_UIManager.HidePage( cPage.ePage.COIN_SCREEN );
 				
@@ -608,7 +608,7 @@ public class cCharacterManager : MonoBehaviour
 	
 	public void EnterCharacterScreen()
 	{
-		m_BlockInsterstitalOnClose = false;
+		m_BlockInterstitialOnClose = false;
 		
 		m_CharactersToRefresh.Clear();
 	}
@@ -616,9 +616,9 @@ public class cCharacterManager : MonoBehaviour
 	public void ShowInterstitialOnExitCharacterSelectScreen()
 	{
 		// The block covers one exit only and is cleared here and on EnterCharacterScreen.
-		if( m_BlockInsterstitalOnClose == true )
+		if( m_BlockInterstitialOnClose == true )
 		{
-			m_BlockInsterstitalOnClose = false;
+			m_BlockInterstitialOnClose = false;
 			return;
 		}
 		

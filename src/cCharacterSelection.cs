@@ -84,7 +84,7 @@ public class cCharacterSelection : MonoBehaviour, IAwake
 
     [Header("Focus variables")]
     public float m_fFocusScaleMultiplier = 1.5f;
-    float m_fCurrentScaleMuliplier = 1f;
+    float m_fCurrentScaleMultiplier = 1f;
     public float m_fFocusScaleDuration = 0.4f;
 
     bool m_bIsFocussed = false;
@@ -310,12 +310,12 @@ public class cCharacterSelection : MonoBehaviour, IAwake
             if (m_bIsFocussed)
             {
                 m_fFocusScaleTimer = Mathf.Max(0f, m_fFocusScaleTimer - Time.deltaTime);
-                m_fCurrentScaleMuliplier = Mathf.Lerp(1f, m_fFocusScaleMultiplier, 1f - (m_fFocusScaleTimer / m_fFocusScaleDuration));
+                m_fCurrentScaleMultiplier = Mathf.Lerp(1f, m_fFocusScaleMultiplier, 1f - (m_fFocusScaleTimer / m_fFocusScaleDuration));
             }
             else
             {
                 m_fFocusScaleTimer = Mathf.Max(0f, m_fFocusScaleTimer - Time.deltaTime);
-                m_fCurrentScaleMuliplier = Mathf.Lerp(m_fFocusScaleMultiplier, 1f, 1f - (m_fFocusScaleTimer / m_fFocusScaleDuration));
+                m_fCurrentScaleMultiplier = Mathf.Lerp(m_fFocusScaleMultiplier, 1f, 1f - (m_fFocusScaleTimer / m_fFocusScaleDuration));
             }
         }
 
@@ -346,7 +346,7 @@ public class cCharacterSelection : MonoBehaviour, IAwake
 
             if (dist >= m_fScalePercentage)
             {
-                tHolder.localScale = Vector3.one * m_nSmallScale * m_fCurrentScaleMuliplier;
+                tHolder.localScale = Vector3.one * m_nSmallScale * m_fCurrentScaleMultiplier;
             }
             else
             {
@@ -356,7 +356,7 @@ public class cCharacterSelection : MonoBehaviour, IAwake
                 tPercentage = Mathf.SmoothStep(0f, 1f, tPercentage);
 
                 float scale = m_nSmallScale + ((float)m_nLargeScale - (float)m_nSmallScale) * tPercentage;
-                scale *= m_fCurrentScaleMuliplier;
+                scale *= m_fCurrentScaleMultiplier;
 
                 tHolder.localScale = Vector3.one * scale;
             }

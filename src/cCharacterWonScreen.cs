@@ -75,10 +75,10 @@ public class cCharacterWonScreen : MonoBehaviour
         if (!m_LastCharacterSoomlaID.Equals(item.m_SoomlaID))
         {
             // Every child of the holder is removed, not only characters placed by this screen.
-            int childCount = m_CharacterHolder.childCount - 1;
+            int lastChildIndex = m_CharacterHolder.childCount - 1;
 
             // Clear previous characters/THEMES
-            for (int j = childCount; j >= 0; --j)
+            for (int j = lastChildIndex; j >= 0; --j)
             {
                 Destroy(m_CharacterHolder.GetChild(j).gameObject);
             }

@@ -38,19 +38,19 @@ public class cCoinSpin : MonoBehaviour
         int scaleKeyCount = m_ScaleCurve.keys.Length;
         // m_ScaleCurve needs at least one key. A later key only replaces the apex when its value
         // is strictly greater, so ties keep the earliest key.
-        Keyframe newKey = m_ScaleCurve.keys[0];
+        Keyframe apexKey = m_ScaleCurve.keys[0];
 
         for (int i = 1; i < scaleKeyCount; ++i)
         {
             Keyframe key = m_ScaleCurve.keys[i];
 
-            if (key.value > newKey.value)
+            if (key.value > apexKey.value)
             {
-                newKey = key;
+                apexKey = key;
             }
         }
 
-        m_fScaleApexTime = newKey.time;
+        m_fScaleApexTime = apexKey.time;
 
         // Stop particles
         if (m_ActiveSpinningParticleSystem != null)

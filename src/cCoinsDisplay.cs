@@ -58,11 +58,11 @@ public class cCoinsDisplay : MonoBehaviour, IAwake
     public void OnAwake()
     {
         cMasterManager.GetInstance().m_GameManager.m_CoinsDisplay = this;
-        int tmpCount = (int)eCoinReason.COUNT;
-        m_nCoinMemory = new int[tmpCount];
+        int reasonCount = (int)eCoinReason.COUNT;
+        m_nCoinMemory = new int[reasonCount];
         ResetCoinMemory();
 
-        m_StringBuilder = new StringBuilder(tmpCount);
+        m_StringBuilder = new StringBuilder(reasonCount);
 
         if (m_AddCoinPitchBag == null)
         {
@@ -201,7 +201,7 @@ public class cCoinsDisplay : MonoBehaviour, IAwake
         m_CoinSpin.Spin();
 
         // Reason
-        AddCoinMemeory(eCoinReason.ITEM_PURCHASED, nAmount);
+        AddCoinMemory(eCoinReason.ITEM_PURCHASED, nAmount);
     }
 
     public Vector3 GetTargetWorldPosition()
@@ -226,7 +226,7 @@ public class cCoinsDisplay : MonoBehaviour, IAwake
         m_nDelayedValue++;
 
         // Reason
-        AddCoinMemeory(eCoinReason.INGAME_COIN_HIT, 1);
+        AddCoinMemory(eCoinReason.INGAME_COIN_HIT, 1);
 
         // Animation
         m_CoinCollectAnim.PlayAnimation();
@@ -238,7 +238,7 @@ public class cCoinsDisplay : MonoBehaviour, IAwake
     public void CollectCoinVideoReward(int nAmount)
     {
         // Reason
-        AddCoinMemeory(eCoinReason.FREE_COIN_VIDEO_AD, nAmount);
+        AddCoinMemory(eCoinReason.FREE_COIN_VIDEO_AD, nAmount);
 
         m_nDelayedValue += nAmount;
 
@@ -255,7 +255,7 @@ public class cCoinsDisplay : MonoBehaviour, IAwake
         int nAmount = cMasterManager.GetInstance().m_TweakablesManager.m_nTutorialCompleteCoins;
 
         // Reason
-        AddCoinMemeory(eCoinReason.TUTORIAL_COMPLETE, nAmount);
+        AddCoinMemory(eCoinReason.TUTORIAL_COMPLETE, nAmount);
 
         m_nDelayedValue += nAmount;
 
@@ -276,7 +276,7 @@ public class cCoinsDisplay : MonoBehaviour, IAwake
         int nAmount = cMasterManager.GetInstance().m_TweakablesManager.m_RateMeRewardAmount;
 
         // Reason
-        AddCoinMemeory(eCoinReason.RATE_GAME_REWARD, nAmount);
+        AddCoinMemory(eCoinReason.RATE_GAME_REWARD, nAmount);
 
         m_nDelayedValue += nAmount;
 
@@ -321,13 +321,13 @@ public class cCoinsDisplay : MonoBehaviour, IAwake
         SetSoomlaBalance(m_nActualValue + m_nDelayedValue);
     }
 
-    public void SetSoomlaBalance(int i)
+    public void SetSoomlaBalance(int nTargetBalance)
     {
         int nItemBalance = cMasterManager.GetInstance().m_StoreManager.GetItemBalance("currency_coins");
 
         // Only the difference is sent. For example, a store balance of 100 and a target of 130
         // gives 30. On a zero difference the reasons are kept for the next sync.
-        int diff = i - nItemBalance;
+        int diff = nTargetBalance - nItemBalance;
 
         // No deal
         if (diff == 0)
@@ -365,16 +365,16 @@ public class cCoinsDisplay : MonoBehaviour, IAwake
         m_fRefreshDelayTimer = fDelay;
     }
 
-    void AddCoinMemeory(eCoinReason reason, int nAmount)
+    void AddCoinMemory(eCoinReason reason, int nAmount)
     {
         m_nCoinMemory[(int)reason] += nAmount;
     }
 
     void ResetCoinMemory()
     {
-        int tmpCount = m_nCoinMemory.Length;
+        int reasonCount = m_nCoinMemory.Length;
 
-        for (int i = 0; i < tmpCount; ++i)
+        for (int i = 0; i < reasonCount; ++i)
         {
             m_nCoinMemory[i] = 0;
         }
@@ -387,9 +387,9 @@ public class cCoinsDisplay : MonoBehaviour, IAwake
         m_StringBuilder.Clear();
 
         int otherCount = 0;
-        int tmpCount = m_nCoinMemory.Length;
+        int reasonCount = m_nCoinMemory.Length;
 
-        for (int i = 0; i < tmpCount; ++i)
+        for (int i = 0; i < reasonCount; ++i)
         {
             switch ((eCoinReason)i)
             {

@@ -17,7 +17,7 @@ public class cCoinsVideoButton : MonoBehaviour, ITweakable
     float m_fTimer;
 
     bool m_bActive = false;
-    int m_nNumberOfRunesBetweenVideos;
+    int m_nNumberOfRunsBetweenVideos;
 
     void Awake()
     {
@@ -59,13 +59,13 @@ public class cCoinsVideoButton : MonoBehaviour, ITweakable
         // Every few seconds do a check for an ad
         if (m_fTimer < 0f)
         {
-            CheckIfAvaialble();
+            CheckIfAvailable();
 
             m_fTimer = 3f;
         }
     }
 
-    void CheckIfAvaialble()
+    void CheckIfAvailable()
     {
         // Dont check if we are playing an animation. This is to prevent flashing
         if (m_Animation.isPlaying) { return; }
@@ -75,7 +75,7 @@ public class cCoinsVideoButton : MonoBehaviour, ITweakable
         // Check if runs count is equal to or above tweakable amount
         int nRunsBetweenFreeCoins = PlayerPrefs.GetInt("prefs_runs_between_free_coins");
 
-        if (nRunsBetweenFreeCoins < m_nNumberOfRunesBetweenVideos) { return; }
+        if (nRunsBetweenFreeCoins < m_nNumberOfRunsBetweenVideos) { return; }
 
         // A button faded out while still enabled is not interactable, so it fades in again here.
         if (!m_ButtonObject.activeInHierarchy || !m_ButtonComponent.interactable)
@@ -124,7 +124,7 @@ public class cCoinsVideoButton : MonoBehaviour, ITweakable
     // Typically, this method is called and propagated by cTweakablesManager       
     public void UpdateTweakables()
     {
-        m_nNumberOfRunesBetweenVideos = cMasterManager.GetInstance().m_TweakablesManager.m_nNumberOfRunsBetweenFreeCoinsVideo;
+        m_nNumberOfRunsBetweenVideos = cMasterManager.GetInstance().m_TweakablesManager.m_nNumberOfRunsBetweenFreeCoinsVideo;
     }
 
     #endregion ITweakable Implementation

@@ -28,7 +28,7 @@ public class cCollectableUiObjectParticle : MonoBehaviour
 	public float m_fHomingDuration;
 	[Space]
 	public Vector2 m_fExplosionMinMaxDistance;
-	private Vector3 m_fExplosionPosition;
+	private Vector3 m_ExplosionPosition;
 	[Space]
 	public AnimationCurve m_ExplosionPositionCurve;
 	public AnimationCurve m_ExplosionScaleCurve;
@@ -85,12 +85,12 @@ public class cCollectableUiObjectParticle : MonoBehaviour
 			break;
 		case eState.EXPLOSION:
 			{
-				m_fExplosionPosition = m_StartTransform.position;
+				m_ExplosionPosition = m_StartTransform.position;
 				Vector3 ins = Random.insideUnitCircle;
 				// Every particle lands at least x units from the start; the random vector adds up
 				// to y more. Example: x=50, y=100 gives a distance between 50 and 150.
-				m_fExplosionPosition += ins.normalized * m_fExplosionMinMaxDistance.x; // to prevent particles appearing in the center
-				m_fExplosionPosition += ins * m_fExplosionMinMaxDistance.y;
+				m_ExplosionPosition += ins.normalized * m_fExplosionMinMaxDistance.x; // to prevent particles appearing in the center
+				m_ExplosionPosition += ins * m_fExplosionMinMaxDistance.y;
 
 				m_fTimer = m_fExplosionDuration;
 			}
@@ -143,7 +143,7 @@ public class cCollectableUiObjectParticle : MonoBehaviour
 				if ( m_bReversed ) {
 					t = 1.0f - t;
 				}
-				transform.position = Vector3.Lerp( m_StartTransform.position, m_fExplosionPosition, m_ExplosionPositionCurve.Evaluate( t ) );
+				transform.position = Vector3.Lerp( m_StartTransform.position, m_ExplosionPosition, m_ExplosionPositionCurve.Evaluate( t ) );
 				transform.localScale = Vector3.one * m_ExplosionScaleCurve.Evaluate( t );
 				if ( m_fTimer <= 0 ) {
 					StartState( eState.DELAY );
@@ -163,7 +163,7 @@ public class cCollectableUiObjectParticle : MonoBehaviour
 				if ( m_bReversed ) {
 					t = 1.0f - t;
 				}
-				transform.position = Vector3.Lerp( m_fExplosionPosition, m_EndTransform.position, m_HomingPositionCurve.Evaluate( t ) );
+				transform.position = Vector3.Lerp( m_ExplosionPosition, m_EndTransform.position, m_HomingPositionCurve.Evaluate( t ) );
 				transform.localScale = Vector3.one * m_HomingScaleCurve.Evaluate( t );
 				if ( m_fTimer <= 0 ) {
 					StartState( eState.END );

@@ -144,10 +144,10 @@ public class cDifficultyManager : MonoBehaviour {
 			
 			if (string.Compare (radii, string.Empty) != 0) {
 				m_HomerunRadiusSizes.Clear ();
-				string[] arr = radii.Split ('|');
-				for (int a = 0, aa = arr.Length; a < aa; a++) 
+				string[] arrRadii = radii.Split ('|');
+				for (int a = 0, aa = arrRadii.Length; a < aa; a++) 
 				{
-					m_HomerunRadiusSizes.Add (float.Parse (arr [a], CultureInfo.InvariantCulture));
+					m_HomerunRadiusSizes.Add (float.Parse (arrRadii [a], CultureInfo.InvariantCulture));
 				}
 			}
 			string reticule_slowdown = remoteData.GetStringFromXml ("reticuleSlowdown", pNode, string.Empty);
@@ -187,13 +187,13 @@ public class cDifficultyManager : MonoBehaviour {
 			
 			if (string.Compare (waveMinQuantities, string.Empty) != 0) {
 				m_WaveQuantitiesCurve_Min.Clear ();
-				string[] arrSlowDown = waveMinQuantities.Split ('|');
+				string[] arrMinQuantities = waveMinQuantities.Split ('|');
 				
 				// Pairs are "level|quantity", as read by CalculateLevelQuantities.
-				for (int i = 0, ii = arrSlowDown.Length; i < ii; i += 2) {
+				for (int i = 0, ii = arrMinQuantities.Length; i < ii; i += 2) {
 					sWaveQuantity newWaveMinQuantity = new sWaveQuantity ();
-					newWaveMinQuantity.m_nLevel = int.Parse (arrSlowDown [i]);
-					newWaveMinQuantity.m_nQuantity = int.Parse (arrSlowDown [i + 1].ToString ());
+					newWaveMinQuantity.m_nLevel = int.Parse (arrMinQuantities [i]);
+					newWaveMinQuantity.m_nQuantity = int.Parse (arrMinQuantities [i + 1].ToString ());
 					m_WaveQuantitiesCurve_Min.Add (newWaveMinQuantity);
 				}
 			}
@@ -202,12 +202,12 @@ public class cDifficultyManager : MonoBehaviour {
 			
 			if (string.Compare (waveMaxQuantities, string.Empty) != 0) {
 				m_WaveQuantitiesCurve_Max.Clear ();
-				string[] arrSlowDown = waveMaxQuantities.Split ('|');
+				string[] arrMaxQuantities = waveMaxQuantities.Split ('|');
 				
-				for (int i = 0, ii = arrSlowDown.Length; i < ii; i += 2) {
+				for (int i = 0, ii = arrMaxQuantities.Length; i < ii; i += 2) {
 					sWaveQuantity newWaveQuantity = new sWaveQuantity ();
-					newWaveQuantity.m_nLevel = int.Parse (arrSlowDown [i]);
-					newWaveQuantity.m_nQuantity = int.Parse (arrSlowDown [i + 1].ToString ());
+					newWaveQuantity.m_nLevel = int.Parse (arrMaxQuantities [i]);
+					newWaveQuantity.m_nQuantity = int.Parse (arrMaxQuantities [i + 1].ToString ());
 					m_WaveQuantitiesCurve_Max.Add (newWaveQuantity);
 				}
 			}
@@ -216,18 +216,18 @@ public class cDifficultyManager : MonoBehaviour {
 			
 			if (string.Compare (pattern_introduction_levels, string.Empty) != 0) {
 				m_PatternIntroductionLevels.Clear ();
-				string[] arrSlowDown = pattern_introduction_levels.Split ('|');
+				string[] arrIntroductionLevels = pattern_introduction_levels.Split ('|');
 				
 				// The order here is "introductionLevel|patternType", the reverse of the other pair
 				// lists. NONE and out-of-range types are skipped.
-				for (int i = 0, ii = arrSlowDown.Length; i < ii; i += 2) {
-					sPatternTypeIntroductionLevel newpattern_introduction_levels = new sPatternTypeIntroductionLevel ();
-					newpattern_introduction_levels.m_nIntroductionLevel = int.Parse (arrSlowDown [i]);
-					int patternType = int.Parse (arrSlowDown [i + 1].ToString ());
+				for (int i = 0, ii = arrIntroductionLevels.Length; i < ii; i += 2) {
+					sPatternTypeIntroductionLevel newPatternIntroductionLevel = new sPatternTypeIntroductionLevel ();
+					newPatternIntroductionLevel.m_nIntroductionLevel = int.Parse (arrIntroductionLevels [i]);
+					int patternType = int.Parse (arrIntroductionLevels [i + 1].ToString ());
 					if (patternType == (int)cPitchManager.ePitchPatternType.NONE  || patternType >= (int)cPitchManager.ePitchPatternType.COUNT)
 							continue;
-					newpattern_introduction_levels.m_PitchPatternType = (cPitchManager.ePitchPatternType)patternType;
-					m_PatternIntroductionLevels.Add (newpattern_introduction_levels);
+					newPatternIntroductionLevel.m_PitchPatternType = (cPitchManager.ePitchPatternType)patternType;
+					m_PatternIntroductionLevels.Add (newPatternIntroductionLevel);
 				}
 			}
 

@@ -154,8 +154,8 @@ public class cFreeGiftManager : MonoBehaviour
 			var nextTimeInterval = GetNextTimeInterval(lastIndexGiven);
 			// The time since the claim (now minus the saved Unix time stamp) is taken from the
 			// interval, clamped at zero.
-			var currentTime = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() - lastGivenTimeStamp;
-			var result = nextTimeInterval - currentTime;
+			var secondsSinceLastGift = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() - lastGivenTimeStamp;
+			var result = nextTimeInterval - secondsSinceLastGift;
 			if (result < 0)
 				result = 0;
 			m_TimeRemaining = result;
@@ -302,19 +302,19 @@ public class cFreeGiftManager : MonoBehaviour
 	{
 		int length = m_FreeGiftItems.Length;
 		float totalweight = 0f;
-		for (int input = 0; input < length; ++input)
+		for (int index = 0; index < length; ++index)
 		{
-			totalweight += m_FreeGiftItems[input].m_Weighting;
+			totalweight += m_FreeGiftItems[index].m_Weighting;
 		}
 		float rnd = UnityEngine.Random.Range(0, totalweight); ;
 		float accum = 0f;
-		for (int input = 0; input < length; ++input)
+		for (int index = 0; index < length; ++index)
 		{
-			accum += m_FreeGiftItems[input].m_Weighting;
+			accum += m_FreeGiftItems[index].m_Weighting;
 			// The last-index check catches float rounding where rnd ends up not below the final
 			// accum; it also returns the last item when every weighting is zero.
-			if (rnd < accum || input == length - 1)
-				return input;
+			if (rnd < accum || index == length - 1)
+				return index;
 		}
 		return 0;
 	}

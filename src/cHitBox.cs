@@ -14,14 +14,14 @@ public class cHitBox : MonoBehaviour {
     /// <summary>
     /// Defaults here are overwritten in Start from the difficulty manager.
     /// </summary>
-    private int   m_fStartToFinalRadiusHitsRequired = 5;
+    private int   m_nStartToFinalRadiusHitsRequired = 5;
     private float m_fHitBoxStandardOnFireRadius = 0.45f;
     public float m_fHitBoxStandardOutsideEdgeBuffer = 0.05f;
     public float m_fHitBoxStandardOutsideEdgeHighlightBuffer = 0.2f;
     /// <summary>
     /// Subtracted in the inside-edge point to step in from the outer radius.
     /// </summary>
-    const float m_nHitboxLineUnits = 0.02734375f;
+    const float m_fHitboxLineUnits = 0.02734375f;
     public bool m_bHideReticule = false;
 
     public GameObject m_Star;
@@ -38,7 +38,7 @@ public class cHitBox : MonoBehaviour {
     void Start () {
         m_fHitBoxStandardStartingRadius = cMasterManager.GetInstance().m_DifficultyManager.m_fHitBoxStandardStartingRadius;
         m_fHitBoxStandardFinalRadius = cMasterManager.GetInstance().m_DifficultyManager.m_fHitBoxStandardFinalRadius;
-        m_fStartToFinalRadiusHitsRequired = cMasterManager.GetInstance().m_DifficultyManager.m_fStartToFinalRadiusHitsRequired;
+        m_nStartToFinalRadiusHitsRequired = cMasterManager.GetInstance().m_DifficultyManager.m_fStartToFinalRadiusHitsRequired;
         m_fHitBoxStandardOnFireRadius = cMasterManager.GetInstance().m_DifficultyManager.m_fHitBoxStandardOnFireRadius;
         m_bHideReticule = cMasterManager.GetInstance().m_TweakablesManager.m_bHideReticule;
         m_HomerunRadiusSizes = cMasterManager.GetInstance().m_DifficultyManager.m_HomerunRadiusSizes;
@@ -60,7 +60,7 @@ public class cHitBox : MonoBehaviour {
 
     public Vector3 HitBoxStandardInsideEdge(Vector3 direction)
     {
-        return m_HitBoxStandard.position - m_HitBoxStandard.InverseTransformDirection(-direction.x, direction.y, direction.z) * (m_fHitBoxStandardRadius - m_nHitboxLineUnits);
+        return m_HitBoxStandard.position - m_HitBoxStandard.InverseTransformDirection(-direction.x, direction.y, direction.z) * (m_fHitBoxStandardRadius - m_fHitboxLineUnits);
     }
 
     public Vector3 HitBoxStandardEdgeHighlight(Vector3 direction)
@@ -86,7 +86,7 @@ public class cHitBox : MonoBehaviour {
         m_fHomerunRadius = m_HomerunRadiusSizes[consecutiveHomeruns];
         // Shrinks linearly with the streak and stays at the final radius from the required count
         // on. Example: start 0.3, final 0.125, 5 hits needed, 2 hits gives 0.3 - 0.4*0.175 = 0.23.
-        m_fHitBoxStandardRadius = Mathf.Lerp(m_fHitBoxStandardStartingRadius, m_fHitBoxStandardFinalRadius, Mathf.InverseLerp(0, m_fStartToFinalRadiusHitsRequired, m_nConsecutiveBallsHit));
+        m_fHitBoxStandardRadius = Mathf.Lerp(m_fHitBoxStandardStartingRadius, m_fHitBoxStandardFinalRadius, Mathf.InverseLerp(0, m_nStartToFinalRadiusHitsRequired, m_nConsecutiveBallsHit));
         // Scale is the diameter, twice the radius.
         m_HitBoxStandard.localScale = new Vector3(m_fHitBoxStandardRadius*2f, m_fHitBoxStandardRadius*2f, 1f);
     }

@@ -125,7 +125,7 @@ public class cJumbotronManager : MonoBehaviour
 
     private float m_fDelayedNextLevelCounter = 0.0f;
 
-    private bool m_bDelayedStateInteruptable = false;
+    private bool m_bDelayedStateInterruptible = false;
     private eScreenState m_DelayedState = eScreenState.BLANK;
     private float m_fDelayedStateTimer = 0f;
 
@@ -422,7 +422,7 @@ public class cJumbotronManager : MonoBehaviour
 
         // A new animation cancels a pending delayed state only when that delayed state was
         // registered as interruptible.
-        if (m_fDelayedStateTimer > 0f && m_bDelayedStateInteruptable)
+        if (m_fDelayedStateTimer > 0f && m_bDelayedStateInterruptible)
         {
             m_fDelayedStateTimer = 0f;
             m_DelayedState = eScreenState.BLANK;
@@ -446,8 +446,8 @@ public class cJumbotronManager : MonoBehaviour
                 {
                     // During a level-up, the balls text temporarily shows the level number that
                     // comes next.
-                    int index = cMasterManager.GetInstance().m_GameManager.m_LevelData.m_nLevel + 1;
-                    m_BallsRemainingText.SetText(index.ToString());                    
+                    int nextLevel = cMasterManager.GetInstance().m_GameManager.m_LevelData.m_nLevel + 1;
+                    m_BallsRemainingText.SetText(nextLevel.ToString());                    
                 }
                 break;
             case eScreenState.GAME_OVER:
@@ -474,13 +474,13 @@ public class cJumbotronManager : MonoBehaviour
         }
     }
 
-    public void SetStateDelayed(eScreenState state, float fDelay, bool bCanBeInteruptedByGame = true)
+    public void SetStateDelayed(eScreenState state, float fDelay, bool bCanBeInterruptedByGame = true)
     {
         // A delay of zero or less applies the state immediately. A positive delay replaces any
         // state that is already pending.
         if (fDelay > 0f)
         {
-            m_bDelayedStateInteruptable = bCanBeInteruptedByGame;
+            m_bDelayedStateInterruptible = bCanBeInterruptedByGame;
 
             m_DelayedState      = state;
             m_fDelayedStateTimer = fDelay;

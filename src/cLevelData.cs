@@ -21,21 +21,21 @@ public class cLevelData
     {
         // A positive tutorial step forces level 0 with a fixed target; steps other than 1, 4 and 7
         // keep the previous target.
-        int bBattingTutorial = cMasterManager.GetInstance().m_GameManager.m_bBattingTutorial;
-        if (bBattingTutorial > 0)
+        int tutorialStep = cMasterManager.GetInstance().m_GameManager.m_bBattingTutorial;
+        if (tutorialStep > 0)
         {
             m_bBattingTutorial = true;
             m_nLevel = 0;
 
-            if (bBattingTutorial == 1)
+            if (tutorialStep == 1)
             {
                 m_nBallHitCountRequired = 3;
             }
-            else if (bBattingTutorial == 4)
+            else if (tutorialStep == 4)
             {
                 m_nBallHitCountRequired = 3;
             }
-            else if (bBattingTutorial == 7)
+            else if (tutorialStep == 7)
             {
                 m_nBallHitCountRequired = 6;
             }

@@ -10,7 +10,7 @@ public class cLevelNumberScroller : MonoBehaviour {
 
 	[Space]
 	public TextMeshProUGUI m_TextPrefab;
-	private TextMeshProUGUI[] m_Array;
+	private TextMeshProUGUI[] m_ElementTexts;
 	private float m_fSnapSpeed = 4f;
 	private float m_fSnapSpeedTimer;
 	private int m_nLastNearestIndex;
@@ -102,7 +102,7 @@ public class cLevelNumberScroller : MonoBehaviour {
 		Transform iT = null;
 		Camera uiCamera = cMasterManager.GetInstance().m_UIManager.m_UICamera;
 		for ( int i = 0; i < m_nElementCount; i++ ) {
-			TextMeshProUGUI iText = m_Array[i];
+			TextMeshProUGUI iText = m_ElementTexts[i];
 			iT = iText.transform;
 			
 			// Distance is measured in screen space against the screen centre and normalised to
@@ -116,8 +116,8 @@ public class cLevelNumberScroller : MonoBehaviour {
 				// Bit i of m_nColorFlags marks an element whose material was tinted, so the reset
 				// to default colour runs once instead of every frame.
 				if ( (m_nColorFlags & (1<<i)) != 0 ) {
-					m_Array[i].materialForRendering.SetColor(m_OutlineColorID, m_DefaultColor);
-					m_Array[i].materialForRendering.SetColor(m_UnderlayColorID, m_DefaultColor);
+					m_ElementTexts[i].materialForRendering.SetColor(m_OutlineColorID, m_DefaultColor);
+					m_ElementTexts[i].materialForRendering.SetColor(m_UnderlayColorID, m_DefaultColor);
 					m_nColorFlags &= ~(1<<i);
 				}
 			} else {
@@ -129,8 +129,8 @@ public class cLevelNumberScroller : MonoBehaviour {
 				float s = Mathf.Lerp(m_fSmallScale, m_fLargeScale, ratio);
 				iT.localScale = Vector3.one * s;
 				Color col = Color.Lerp(m_DefaultColor, m_TargetColor, ratio);
-				m_Array[i].materialForRendering.SetColor(m_OutlineColorID, col);
-				m_Array[i].materialForRendering.SetColor(m_UnderlayColorID, col);
+				m_ElementTexts[i].materialForRendering.SetColor(m_OutlineColorID, col);
+				m_ElementTexts[i].materialForRendering.SetColor(m_UnderlayColorID, col);
 				m_nColorFlags |= (1<<i);
 			}
 			
@@ -139,9 +139,9 @@ public class cLevelNumberScroller : MonoBehaviour {
 			float xLimitMin = 0f + checkOffset;
 			float xLimitMax = Screen.width - checkOffset;
 			if ( screenPoint.x >= xLimitMin && screenPoint.x <= xLimitMax ) {
-				bool bFlag = RectTransformUtility.RectangleContainsScreenPoint(m_ScrollRectRectTransform, screenPoint, uiCamera);
-				if ( iText.gameObject.activeInHierarchy != bFlag ) {
-					iText.gameObject.SetActive(bFlag);
+				bool bInsideScrollRect = RectTransformUtility.RectangleContainsScreenPoint(m_ScrollRectRectTransform, screenPoint, uiCamera);
+				if ( iText.gameObject.activeInHierarchy != bInsideScrollRect ) {
+					iText.gameObject.SetActive(bInsideScrollRect);
 				}
 			} else {
 				iText.gameObject.SetActive(false);
@@ -159,38 +159,38 @@ public class cLevelNumberScroller : MonoBehaviour {
 		int endIndex = m_nElementCount - 1;
 		if ( diff == 0 ) {
 		for ( int i = 0; i < m_nPaddingElements * 2 + 1; i++ ) {
-			m_Array[i].gameObject.SetActive(true);
+			m_ElementTexts[i].gameObject.SetActive(true);
 			// Levels below 1 show blank text so the padding before level 1 stays empty.
 			int iLevel = i + fromLevel - m_nPaddingElements;
 			if ( iLevel < 1 ) {
-				m_Array[i].SetText(string.Empty);
+				m_ElementTexts[i].SetText(string.Empty);
 			} else {
-				m_Array[i].SetText(iLevel.ToString());
+				m_ElementTexts[i].SetText(iLevel.ToString());
 			}
 		}
 			endIndex = index;
 		} else if ( displayCount > m_nElementCount ) {
 			for ( int i = 0; i < m_nElementCount; i++ ) {
-				m_Array[i].gameObject.SetActive(true);
+				m_ElementTexts[i].gameObject.SetActive(true);
 				int iLevel = fromLevel + i - m_nPaddingElements;
 				if ( i > m_nElementCount / 2 - 1 ) {
 					iLevel = toLevel + m_nPaddingElements - (m_nElementCount - 1 - i);
 				}
 				if ( iLevel < 1 ) {
-					m_Array[i].SetText(string.Empty);
+					m_ElementTexts[i].SetText(string.Empty);
 				} else {
-					m_Array[i].SetText(iLevel.ToString());
+					m_ElementTexts[i].SetText(iLevel.ToString());
 				}
 			}
 			endIndex = m_nElementCount - 1 - m_nPaddingElements;
 		} else {
 			for ( int i = 0; i < displayCount; i++ ) {
-				m_Array[i].gameObject.SetActive(true);
+				m_ElementTexts[i].gameObject.SetActive(true);
 				int iLevel = i + fromLevel - m_nPaddingElements;
 				if ( iLevel < 1 ) {
-					m_Array[i].SetText(string.Empty);
+					m_ElementTexts[i].SetText(string.Empty);
 				} else {
-					m_Array[i].SetText(iLevel.ToString());
+					m_ElementTexts[i].SetText(iLevel.ToString());
 				}
 			}
 			endIndex = index + diff;
@@ -243,7 +243,7 @@ public class cLevelNumberScroller : MonoBehaviour {
 		m_fTotalWidth = m_fSpacing * (m_nElementCount-1);
 		m_ContentHolderRectTransform.sizeDelta = new Vector2(m_fTotalWidth, m_ContentHolderRectTransform.rect.height);
 	
-		m_Array = new TextMeshProUGUI[m_nElementCount];
+		m_ElementTexts = new TextMeshProUGUI[m_nElementCount];
 		for ( int i = 0; i < m_nElementCount; i++ ) {
 			CreateElementInstance(i);
 		}
@@ -265,7 +265,7 @@ public class cLevelNumberScroller : MonoBehaviour {
 		// others.
 		Material fontMat = new Material(elementText.fontMaterial);
 		elementText.fontMaterial = fontMat;
-		m_Array[i] = elementText;
+		m_ElementTexts[i] = elementText;
 	}
 	
 	private void SetScrollIndex(int index) {
@@ -324,7 +324,7 @@ public class cLevelNumberScroller : MonoBehaviour {
 	}
 	
 	private float GetSelectionItemPositionPercentage(int index) {
-		return m_Array[index].transform.localPosition.x / m_fTotalWidth;
+		return m_ElementTexts[index].transform.localPosition.x / m_fTotalWidth;
 	}
 	
 	private void StartSnap() {

@@ -40,7 +40,7 @@ public class cLocalNotificationFreeGift : MonoBehaviour
                     time = 3 * 60; // Not waiting for Ready
                 }
 
-				int wasFoundIndex = -1;
+				int firstMessageIndex = -1;
 				if (!isReady && time != 0)
 				{
 					{
@@ -48,7 +48,7 @@ public class cLocalNotificationFreeGift : MonoBehaviour
 						string description = cUserNotificationManager.GetInstance().GetTranslatedMessage(m_NotificationOptions[index]);
 						string notificationTitle = ScriptLocalization.Notification.FreeGift;
 
-						wasFoundIndex = index;
+						firstMessageIndex = index;
 
 						// Try to Schedule notification about Free Gift ready
 						cUserNotificationManager.GetInstance().ScheduleNotification(notificationTitle, description, time, true);
@@ -66,7 +66,7 @@ public class cLocalNotificationFreeGift : MonoBehaviour
 
 					// Bumping the index avoids repeating the first message. It wraps to 0 past the
 					// end, so with a single option both reminders use it.
-					if (index == wasFoundIndex)
+					if (index == firstMessageIndex)
 					{
 						++index;
 					}

@@ -431,8 +431,8 @@ public class cLockerManager : MonoBehaviour
         {
             // Draws one of the six team numbers for each locker; the contents change while
             // positions stay the same.
-            int next = m_TeamNumberShuffleBag.GetNext();
-            switch(next)
+            int teamNumber = m_TeamNumberShuffleBag.GetNext();
+            switch(teamNumber)
             {
                 case 1:
                     m_Lockers[i].SetLockerContents(m_TeamOne, false);
@@ -562,12 +562,12 @@ public class cLockerManager : MonoBehaviour
                 UpdateHeaderText(ScriptLocalization.UI_LockerScreen.TitleDuplicate);
                 if(m_DuplicateText != null)
                 {
-                    string str = ScriptLocalization.UI_LockerScreen.WonDuplicate;
+                    string message = ScriptLocalization.UI_LockerScreen.WonDuplicate;
 
-                    str = str.Replace("[character]", 
+                    message = message.Replace("[character]", 
                         cMasterManager.GetInstance().m_CharacterManager.GetCharacterName(m_WinSoomlaID));
 
-                    m_DuplicateText.SetText(str);
+                    m_DuplicateText.SetText(message);
                 }
                 // For a duplicate the ID is cleared after it has been used for the name, so
                 // nothing is given later.

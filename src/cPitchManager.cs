@@ -792,10 +792,10 @@ public class cPitchManager : MonoBehaviour, IReceiveInput {
     void PitchNewProjectile() {
         eProjectileTypes projectileType;
         if (m_bBattingTutorial) {
-            int bt = cMasterManager.GetInstance().m_GameManager.m_bBattingTutorial;
+            int tutorialStep = cMasterManager.GetInstance().m_GameManager.m_bBattingTutorial;
             // Tutorial steps 4 to 6 mix projectile types, and the first one is always a coin.
             // Every other step pitches only balls.
-            if (bt < 4 || bt > 6) {
+            if (tutorialStep < 4 || tutorialStep > 6) {
                 projectileType = eProjectileTypes.BALL;
             } else {
                 if (!m_bPitchedTutorialCoin) {
@@ -1331,12 +1331,12 @@ public class cPitchManager : MonoBehaviour, IReceiveInput {
         GameObject newBallPrefab = cMasterManager.GetInstance().m_CollectionSetManager.GetEquippedBallPrefab();
         m_ProjectilePrefabsDictionary[eProjectileTypes.BALL] = newBallPrefab;
 
-        Stack<cProjectile> newBallPrefabstack = m_ProjectileStacks[eProjectileTypes.BALL];
-        int ballStackSize = newBallPrefabstack.Count;
+        Stack<cProjectile> oldBallStack = m_ProjectileStacks[eProjectileTypes.BALL];
+        int ballStackSize = oldBallStack.Count;
         Stack<cProjectile> newStack = new Stack<cProjectile>(ballStackSize);
         cProjectile oldBall = null;
         for (int i = 0; i < ballStackSize; ++i) {
-            oldBall = newBallPrefabstack.Pop();
+            oldBall = oldBallStack.Pop();
             Destroy(oldBall.m_ProjectileTransform.gameObject);
             oldBall.Init(oldBall.m_ProjectileType, newBallPrefab, transform, oldBall.m_fPitchPosition, oldBall.m_fPitchDistance);
             oldBall.m_ProjectileTransform.gameObject.SetActive(false);

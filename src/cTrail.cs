@@ -46,7 +46,7 @@ public class cTrail : MonoBehaviour
 		}
 
 		// Time update
-		float time = Time.time;
+		float now = Time.time;
 
 		// Remove old portions of trail
 		int sectionsCount = sections.Count;
@@ -54,7 +54,7 @@ public class cTrail : MonoBehaviour
 		// younger than `time` seconds.
 		while( sectionsCount > 0 )
 		{
-			if( time > sections[sectionsCount - 1].time + this.time )
+			if( now > sections[sectionsCount - 1].time + this.time )
 			{
 				sections.RemoveAt( sectionsCount - 1 );
 				--sectionsCount;
@@ -79,7 +79,7 @@ public class cTrail : MonoBehaviour
 				newTrailSection.upDir = transform.TransformDirection(VECTOR_UP);
 			}
 
-			newTrailSection.time = time;
+			newTrailSection.time = now;
 			sections.Insert( 0, newTrailSection );
 			++sectionsCount;
 		}
@@ -119,7 +119,7 @@ public class cTrail : MonoBehaviour
 			if( i != 0 )
 			{
 				// Calculate the alpha based on the current time minus the time of the trail section
-				alpha = (time - sections[i].time) / this.time;
+				alpha = (now - sections[i].time) / this.time;
 				
 				if( alpha < 0.0f )
 				{
