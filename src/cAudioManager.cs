@@ -299,7 +299,7 @@ public class cAudioManager : MonoBehaviour
 	private float m_fMusicFadeTimer;
 	private float m_fMusicFadeStartVolume;
 	private float m_fMusicFadeEndVolume;
-	private AudioClip[] m_Musiclips;
+	private AudioClip[] m_MusicClips;
 
 	// batch
 	private sQueue m_BatchQueue = new sQueue();
@@ -377,26 +377,26 @@ public class cAudioManager : MonoBehaviour
 		m_SoundsPlayedOnChannel		= new eSound[ m_AudioChannels ];
 		m_Channels					= new AudioSource[ m_AudioChannels ];
        	// This is sized by the enum, so a clip is found by casting the eMusic value to an int.
-       	m_Musiclips 				= new AudioClip[(int)eMusic.COUNT];
+       	m_MusicClips 				= new AudioClip[(int)eMusic.COUNT];
 
-		GameObject obj;
+		GameObject sourceObject;
 
 		for( int i = 0; i < m_AudioChannels; ++i )
 		{
-			obj = new GameObject( "Channel_" + i );
-			obj.transform.SetParent( gameObject.transform );
-			obj.transform.localPosition = Vector3.zero;
-			m_Channels[ i ]				= obj.AddComponent< AudioSource >() as AudioSource;
+			sourceObject = new GameObject( "Channel_" + i );
+			sourceObject.transform.SetParent( gameObject.transform );
+			sourceObject.transform.localPosition = Vector3.zero;
+			m_Channels[ i ]				= sourceObject.AddComponent< AudioSource >();
 			m_Channels[ i ].playOnAwake = false;
 
 			m_SoundsPlayedOnChannel[ i ] = eSound.COUNT;
 			m_ChannelAudioPaused[ i ]	 = false;
 		}
 
-		obj = new GameObject( "Ambient_01" );
-		obj.transform.SetParent( gameObject.transform );
-		obj.transform.localPosition = Vector3.zero;
-		m_Ambient[ 0 ]			 = obj.AddComponent< AudioSource >() as AudioSource;
+		sourceObject = new GameObject( "Ambient_01" );
+		sourceObject.transform.SetParent( gameObject.transform );
+		sourceObject.transform.localPosition = Vector3.zero;
+		m_Ambient[ 0 ]			 = sourceObject.AddComponent< AudioSource >();
 		m_Ambient[ 0 ].loop		 = true;
 		m_Ambient[ 0 ].playOnAwake = false;
 		m_Ambient[ 0 ].bypassReverbZones = false;
@@ -404,10 +404,10 @@ public class cAudioManager : MonoBehaviour
 		// only effects.
 		m_Ambient[ 0 ].ignoreListenerVolume = true;
 
-		obj = new GameObject( "Ambient_02" );
-		obj.transform.SetParent( gameObject.transform );
-		obj.transform.localPosition = Vector3.zero;
-		m_Ambient[ 1 ]			 = obj.AddComponent< AudioSource >() as AudioSource;
+		sourceObject = new GameObject( "Ambient_02" );
+		sourceObject.transform.SetParent( gameObject.transform );
+		sourceObject.transform.localPosition = Vector3.zero;
+		m_Ambient[ 1 ]			 = sourceObject.AddComponent< AudioSource >();
 		m_Ambient[ 1 ].loop		 = true;
 		m_Ambient[ 1 ].playOnAwake = false;
 		m_Ambient[ 1 ].bypassReverbZones = false;
@@ -415,10 +415,10 @@ public class cAudioManager : MonoBehaviour
 
 		for( int i = 0; i < m_MusicSource.Length; ++i )
 		{
-			obj = new GameObject( "Music_" + i );
-			obj.transform.SetParent( gameObject.transform );
-			obj.transform.localPosition	= Vector3.zero;
-			m_MusicSource[ i ]			= obj.AddComponent<AudioSource>() as AudioSource;
+			sourceObject = new GameObject( "Music_" + i );
+			sourceObject.transform.SetParent( gameObject.transform );
+			sourceObject.transform.localPosition	= Vector3.zero;
+			m_MusicSource[ i ]			= sourceObject.AddComponent<AudioSource>();
 			m_MusicSource[ i ].ignoreListenerVolume = true;
 			m_MusicSource[ i ].playOnAwake		= false;
 			m_MusicSource[ i ].bypassReverbZones = true;
@@ -662,13 +662,13 @@ public class cAudioManager : MonoBehaviour
 		// Queued tracks start only after any fade in progress has finished, one per frame at most.
 		if( batchQueueCount > 0 && m_MusicSwitchState == eMusicSwitchState.DONE )
 		{
-			AudioSource AudioSource = m_MusicSource[ m_CurrentMusicSource ];
+			AudioSource musicSource = m_MusicSource[ m_CurrentMusicSource ];
 			sQueue queue = m_MusicQueue[ 0 ];
 
 			// The head of the queue starts once the current track has stopped, such as a track
 			// that does not loop reaching its end.
-			if( AudioSource == null ||
-				AudioSource.isPlaying == false )
+			if( musicSource == null ||
+				musicSource.isPlaying == false )
 			{
 				if( queue.m_bOverrideFade )
 				{
@@ -680,14 +680,14 @@ public class cAudioManager : MonoBehaviour
 				}
 				m_MusicQueue.RemoveAt( 0 );
 			}
-			else if( AudioSource && AudioSource.isPlaying == true )
+			else if( musicSource && musicSource.isPlaying == true )
 			{
 				if( queue.m_fFadeAfter != null )
 				{
 					float fFadeAfterTime = (float)queue.m_fFadeAfter;
-					// AudioSource.time is the play position in seconds, so this starts the next
+					// musicSource.time is the play position in seconds, so this starts the next
 					// track partway through the current one.
-					if( AudioSource.time > fFadeAfterTime )
+					if( musicSource.time > fFadeAfterTime )
 					{
 						if( queue.m_bOverrideFade )
 						{
@@ -759,7 +759,7 @@ public class cAudioManager : MonoBehaviour
 	public void PlayMusic( eMusic music ) 
 	{
 		// Length is 0 only when eMusic has no members before COUNT.
-		if (m_Musiclips.Length == 0)
+		if (m_MusicClips.Length == 0)
 		{
 			return;
 		}
@@ -790,7 +790,7 @@ public class cAudioManager : MonoBehaviour
 			m_CurrentMusicSource		= 1 - m_CurrentMusicSource;
 			musicSource					= m_MusicSource[ m_CurrentMusicSource ];
 			m_CurrentMusic				= music;
-			musicSource.clip			= m_Musiclips[ (int)music ];
+			musicSource.clip			= m_MusicClips[ (int)music ];
 			musicSource.loop			= m_MusicClipInfo[ music ].looped;
 			musicSource.volume			= m_MusicClipInfo[ music ].volume;
 			if( m_bMusicEnabled )
@@ -803,7 +803,7 @@ public class cAudioManager : MonoBehaviour
 				)
 		{
 			// play current track
-			musicSource.clip		    = m_Musiclips[ (int)music ];
+			musicSource.clip		    = m_MusicClips[ (int)music ];
 			musicSource.loop			= m_MusicClipInfo[ music ].looped;
 			musicSource.volume			= 0f;
 
@@ -825,7 +825,7 @@ public class cAudioManager : MonoBehaviour
 			m_fCurrentMusicFadeTime		= m_MusicFadeTime;
 
 			AudioSource fadeOutSrc		= m_MusicSource[ 1 - m_CurrentMusicSource ];
-			fadeOutSrc.clip				= m_Musiclips[ (int)music ];
+			fadeOutSrc.clip				= m_MusicClips[ (int)music ];
 			fadeOutSrc.loop				= m_MusicClipInfo[ music ].looped;
 			fadeOutSrc.volume			= 0f;
 
@@ -866,7 +866,7 @@ public class cAudioManager : MonoBehaviour
 			m_CurrentMusicSource		= 1 - m_CurrentMusicSource;
 			musicSource					= m_MusicSource[ m_CurrentMusicSource ];
 			m_CurrentMusic				= music;
-			musicSource.clip			= m_Musiclips[ (int)music ];
+			musicSource.clip			= m_MusicClips[ (int)music ];
 			musicSource.loop			= m_MusicClipInfo[ music ].looped;
 			musicSource.volume			= m_MusicClipInfo[ music ].volume;
 			if( m_bMusicEnabled )
@@ -879,7 +879,7 @@ public class cAudioManager : MonoBehaviour
 		)
 		{
 			// play current track
-			musicSource.clip		    = m_Musiclips[ (int)music ];
+			musicSource.clip		    = m_MusicClips[ (int)music ];
 			musicSource.loop			= m_MusicClipInfo[ music ].looped;
 			musicSource.volume			= 0f;
 
@@ -899,7 +899,7 @@ public class cAudioManager : MonoBehaviour
 			m_fCurrentMusicFadeTime		= fFadeTime;
 
 			AudioSource fadeOutSrc		= m_MusicSource[ 1 - m_CurrentMusicSource ];
-			fadeOutSrc.clip				= m_Musiclips[ (int)music ];
+			fadeOutSrc.clip				= m_MusicClips[ (int)music ];
 			fadeOutSrc.loop				= m_MusicClipInfo[ music ].looped;
 			fadeOutSrc.volume			= 0f;
 
@@ -960,7 +960,7 @@ public class cAudioManager : MonoBehaviour
 		{
 			// Each eMusic value below COUNT must have an entry in m_MusicClipInfo, or this throws
 			// KeyNotFoundException.
-			m_Musiclips[ i ]        = (AudioClip)Resources.Load( m_MusicClipInfo[ (eMusic)i ].filePath , typeof( AudioClip ) );
+			m_MusicClips[ i ]        = (AudioClip)Resources.Load( m_MusicClipInfo[ (eMusic)i ].filePath , typeof( AudioClip ) );
 		}
 	}
 

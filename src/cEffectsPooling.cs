@@ -60,15 +60,14 @@ public class cEffectsPooling : MonoBehaviour {
                 continue;
             }
 
-            sEffect tempEffect = m_Effects[i];
-            tempEffect.effect.localPosition = position;
+            m_Effects[i].effect.localPosition = position;
             m_Effects[i].effect.gameObject.SetActive(true);
 
             // sEffect is a struct, so the list element must be copied, changed and written back
             // for the timer to stick.
-            sEffect tempEffect2 = m_Effects[i];
-            tempEffect2.expirationTimer = m_fEffectTime;
-            m_Effects[i] = tempEffect2;
+            sEffect tempEffect = m_Effects[i];
+            tempEffect.expirationTimer = m_fEffectTime;
+            m_Effects[i] = tempEffect;
             enabled = true;
             break;
         }
@@ -84,21 +83,20 @@ public class cEffectsPooling : MonoBehaviour {
                 continue;
             }
 
-            sEffect tempEffect = m_Effects[i];
-            tempEffect.effect.localPosition = position;
+            m_Effects[i].effect.localPosition = position;
             m_Effects[i].effect.gameObject.SetActive(true);
 
-            sEffect tempEffect2 = m_Effects[i];
-            tempEffect2.expirationTimer = m_fEffectTime;
+            sEffect tempEffect = m_Effects[i];
+            tempEffect.expirationTimer = m_fEffectTime;
 
-            if (tempEffect2.particleSystem != null)
+            if (tempEffect.particleSystem != null)
             {
                 // MainModule is a handle to the particle system, so setting startColor on the copy
                 // changes the live system.
-                tempEffect2.particleSystemMainModule.startColor = color;
+                tempEffect.particleSystemMainModule.startColor = color;
             }
 
-            m_Effects[i] = tempEffect2;
+            m_Effects[i] = tempEffect;
             enabled = true;
             break;
         }

@@ -44,10 +44,10 @@ public class cGameManager : MonoBehaviour, ITweakable {
     private bool m_bShowedAds;
     private bool m_bWaitingToTriggerFFMessage;
     /// <summary>
-    /// Starts at year 0x7b2, far in the past, so the first time check in StartStateAfterAds treats
+    /// Starts at year 1970, far in the past, so the first time check in StartStateAfterAds treats
     /// the popup as long unseen.
     /// </summary>
-    private DateTime m_BlockAdsPopupShownTime = new DateTime(0x7b2, 1, 1);
+    private DateTime m_BlockAdsPopupShownTime = new DateTime(1970, 1, 1);
     private cGameManager.eState m_RemoveAdsPreviousState = cGameManager.eState.NONE;
     public float m_TransitionTime = 1f;
     [HideInInspector]
@@ -142,7 +142,7 @@ public class cGameManager : MonoBehaviour, ITweakable {
     /// can branch on where play came from.
     /// </summary>
     public void StartState(cGameManager.eState newState, bool bAfterAds = false) {
-        cGameManager.eState eState = this.m_State;
+        cGameManager.eState previousState = this.m_State;
         this.m_State = newState;
         switch (newState) {
             case cGameManager.eState.TITLE_SCREEN:
@@ -161,7 +161,7 @@ public class cGameManager : MonoBehaviour, ITweakable {
                 if (PlayerPrefs.GetInt("prefs_tutorial_collection_sets") == 1 ||
                     PlayerPrefs.GetInt("prefs_tutorial_purchase_equipment") == 1) {
                     cMasterManager.GetInstance().m_UIManager.ShowPage(cPage.ePage.TITLE_TUTORIAL_SCREEN);
-                } else if (eState == cGameManager.eState.FREE_GIFT_ENTER && cMasterManager.GetInstance().m_NotificationManager.ShowLocalNotificationRequestPopup()) {
+                } else if (previousState == cGameManager.eState.FREE_GIFT_ENTER && cMasterManager.GetInstance().m_NotificationManager.ShowLocalNotificationRequestPopup()) {
                     StartState(cGameManager.eState.ALLOW_NOTIFICATIONS_SCREEN);
                 } else if (bShowedRateUsPopup) {
                     StartState(cGameManager.eState.RATE_ME_SCREEN_TITLE);
@@ -169,7 +169,7 @@ public class cGameManager : MonoBehaviour, ITweakable {
                     StartState(cGameManager.eState.FFMESSAGE_SCREEN);
                 }
 
-                if (eState == cGameManager.eState.GAMEOVER) {
+                if (previousState == cGameManager.eState.GAMEOVER) {
                     cMasterManager.GetInstance().m_PlayerManager.SetTrigger("Intro_Idle");
                 }
 
@@ -250,9 +250,9 @@ public class cGameManager : MonoBehaviour, ITweakable {
                 cMasterManager.GetInstance().m_UIManager.HidePage(cPage.ePage.CHARACTER_UNLOCK_GAME_PROGRESS_BAR_SCREEN);
                 break;
             case cGameManager.eState.LEVEL_STARTING_MID_RUN:
-                // Only the exact tutorial value 0x0A shows the tutorial page. Every other value,
+                // Only the exact tutorial value 10 shows the tutorial page. Every other value,
                 // including non-zero tutorial values, goes straight into the next level.
-                if (m_bBattingTutorial == 0x0A) {
+                if (m_bBattingTutorial == 10) {
                     cMasterManager.GetInstance().m_UIManager.ShowPage(cPage.ePage.BASEBALL_TUTORIAL_SCREEN);
                 } else {
                     this.StartNewLevel();
@@ -334,7 +334,7 @@ public class cGameManager : MonoBehaviour, ITweakable {
             case cGameManager.eState.REMOVE_ADS_POPUP:
                 // Remembers the state the popup was opened from, so REMOVE_ADS_LEAVE can return to
                 // it.
-                m_RemoveAdsPreviousState = eState;
+                m_RemoveAdsPreviousState = previousState;
                 cMasterManager.GetInstance().m_UIManager.ShowPage(cPage.ePage.REMOVE_ADS_SCREEN);
                 break;
             case cGameManager.eState.REMOVE_ADS_LEAVE:
@@ -467,12 +467,12 @@ public class cGameManager : MonoBehaviour, ITweakable {
 
         if (cMasterManager.GetInstance().ShouldShowAdverts()) {
             DateTime now = DateTime.Now;
-            int num = cMasterManager.GetInstance().m_TweakablesManager.m_DisableAdsPopupTime;
+            int disableAdsPopupSeconds = cMasterManager.GetInstance().m_TweakablesManager.m_DisableAdsPopupTime;
             this.m_bShowedAds = true;
             // The popup is offered on its first showing, or once m_DisableAdsPopupTime seconds
             // have passed since it last closed. With a value of 300, a close at 12:00:00 blocks it
             // until after 12:05:00.
-            if (cMasterManager.GetInstance().m_UIManager.GetPageShownCount(cPage.ePage.DISABLE_ADS_SCREEN) == 0 || this.m_BlockAdsPopupShownTime < now.AddSeconds((double)(-(double)num))) {
+            if (cMasterManager.GetInstance().m_UIManager.GetPageShownCount(cPage.ePage.DISABLE_ADS_SCREEN) == 0 || this.m_BlockAdsPopupShownTime < now.AddSeconds(-(double)disableAdsPopupSeconds)) {
                 // Only offered when the location reports a skip count of zero. Otherwise the
                 // interstitial is shown straight away and the follow-on waits in
                 // ADS_SHOW_INTERSTITIAL_THEN_CARRY_ON.
@@ -620,7 +620,7 @@ public class cGameManager : MonoBehaviour, ITweakable {
             if (!cMasterManager.GetInstance().m_SaveDataPlayer.GetSaveData().GetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_HAS_RECEIVED_INITIAL_GEMS)) {
                 int nInitialCoins = cMasterManager.GetInstance().m_TweakablesManager.m_nInitialCoins;
 
-                cMasterManager.GetInstance().m_StoreManager.GiveItemForFree((VirtualItem)FatStore.COINS_CURRENCY, nInitialCoins, "Initial coins", false);
+                cMasterManager.GetInstance().m_StoreManager.GiveItemForFree(FatStore.COINS_CURRENCY, nInitialCoins, "Initial coins", false);
 
                 cMasterManager.GetInstance().m_SaveDataPlayer.GetSaveData().SetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_HAS_RECEIVED_INITIAL_GEMS, true);
                 cMasterManager.GetInstance().m_UIManager.RefreshGemsDisplayAfterPurchase();

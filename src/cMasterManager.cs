@@ -199,7 +199,7 @@ public class cMasterManager : MonoBehaviour {
 			// The stored value is clamped to 0..2 so a corrupt or out-of-range preference still
 			// maps to a valid eQuality; this path also writes the preference back.
 			SetQualityLevel( (cMasterManager.eQuality)Mathf.Clamp(
-				(int)PlayerPrefs.GetInt( "prefs_key_quality_level" ), 0, (int)eQuality.HIGH ) );
+				PlayerPrefs.GetInt( "prefs_key_quality_level" ), 0, (int)eQuality.HIGH ) );
 		}
 
 		//	Create RateMeManager

@@ -26,8 +26,7 @@ public class RalsaTro_AndroidJava
 
     public static AndroidJavaClass GetUnityPlayerClass()
     {
-        AndroidJavaClass ajc = NewAndroidJavaClass("com.unity3d.player.UnityPlayer");
-        return ajc;
+        return NewAndroidJavaClass("com.unity3d.player.UnityPlayer");
     }
 
     public static AndroidJavaObject GetCurrentActivity()
@@ -273,7 +272,7 @@ public class RalsaTro_AndroidJava
         string shareMessage = (string)args[0];
         string shareSubject = (string)args[1];
         string shareImageFile = (string)args[2];
-        string[] strings = (string[])args[3];
+        string[] chooserTitles = (string[])args[3];
         string title = null;
 
         // Get FileProvider Authority from application's manifest
@@ -284,7 +283,7 @@ public class RalsaTro_AndroidJava
         }
         // The title starts as "other" and becomes "image" when an image is attached. It becomes
         // "text" only when there is text and no image.
-        title = strings[0];
+        title = chooserTitles[0];
         AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
         AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
         string ACTION_SEND = intentClass.GetStatic<string>("ACTION_SEND");
@@ -309,7 +308,7 @@ public class RalsaTro_AndroidJava
             // The read-permission grant lets the receiving app open the content URI.
             intentObject.Call<AndroidJavaObject>("addFlags", FLAG_GRANT_READ_URI_PERMISSION);
 
-            title = strings[1];
+            title = chooserTitles[1];
         }
 
         if (shareMessage != null)
@@ -318,9 +317,9 @@ public class RalsaTro_AndroidJava
             intentObject.Call<AndroidJavaObject>("putExtra", EXTRA_TEXT, shareMessage);
             // Reference comparison against the same string instance, which means no image title
             // was chosen.
-            if (title == strings[0])
+            if (title == chooserTitles[0])
             {
-                title = strings[2];
+                title = chooserTitles[2];
             }
         }
 
