@@ -613,7 +613,7 @@ public class cCharacterManager : MonoBehaviour
 		m_CharactersToRefresh.Clear();
 	}
 	
-	public void ShowInterstitialOnExitCharacterSelectScreen()
+	public void ShowInterstitalOnExitCharacterSelectScreen()
 	{
 		// The block covers one exit only and is cleared here and on EnterCharacterScreen.
 		if( m_BlockInterstitialOnClose == true )
