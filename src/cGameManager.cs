@@ -1,7 +1,6 @@
 using System;
 using ElneRex;
 using ElneRex.Store;
-using Soomla.Store;
 using UnityEngine;
 
 public class cGameManager : MonoBehaviour, ITweakable {
